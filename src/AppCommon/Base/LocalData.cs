@@ -3,8 +3,7 @@ using System.Windows.Forms;
 using System.IO.IsolatedStorage;
 using AT_4000N_DC.Properties;
 
-using BlueMark.Logger;              // ログ出力を有効にする
-using BlueMark.Utility;
+using Common.Base;                  // ログ出力を有効にする
 
 namespace AppCommon.Base
 {

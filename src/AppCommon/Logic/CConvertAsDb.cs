@@ -4,7 +4,7 @@ using System.Reflection;
 using Common.Base;
 using Common.Database;
 using Common.Database.Entities;
-using CMessageDlg;
+using static AppCommon.Logic.CMessageDlg;
 
 namespace AppCommon.Logic
 {

@@ -8,7 +8,6 @@ using System.Linq;
 
 using Microsoft.VisualBasic.FileIO;
 using AppCommon.Base;
-using AppCommon.DB;
 using AppCommon.SoundLogic;
 using Common.Base;
 using Common.Database;

@@ -93,6 +93,10 @@ namespace AppCommon.Logic
                     }
                 }
             }
+            catch (PlatformNotSupportedException)
+            {
+                // A platform without ACLs (Mono) has no Deny rule, so the folder passes.
+            }
             catch (Exception ex)
             {
                 errMessage = MethodBase.GetCurrentMethod().Name + "():" + ex.Message;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using Common.Base;
-using Communication;
 
 namespace AppCommon.SoundLogic
 {
@@ -58,7 +57,7 @@ namespace AppCommon.SoundLogic
 
             // A RIFF identifier commits the file to the wave parser. If that parser returns false
             // or throws, the device formats are not tried.
-            if (BitConverter.ToInt32(byteRead, 0) == CWaveHeader.WRIFF_TYPE_ID)
+            if (BitConverter.ToInt32(byteRead, 0) == CWaveHeader.STRING_RIFF)
             {
 
                 // WAVE形式で読み込む
@@ -149,7 +148,7 @@ namespace AppCommon.SoundLogic
                 {
                     return false;
                 }
-                if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.WRIFF_TYPE_ID)
+                if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.STRING_RIFF)
                 {
                     return false;
                 }
@@ -174,7 +173,7 @@ namespace AppCommon.SoundLogic
                 // The four WAVE bytes are counted so chunkPosition measures the same span as
                 // riffCahunkSize.
                 chunkPosition += (uint)stRead.Read(byteRead, 0, 4);
-                if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.WAVE_TYPE_ID)
+                if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.STRING_WAVE)
                 {
                     return false;
                 }
@@ -199,16 +198,16 @@ namespace AppCommon.SoundLogic
                         // The fmt fields are read in fixed order: format tag 2, channels 2, rate
                         // 4, byte rate 4, block align 2, bits per sample 2, which is 16 bytes in
                         // all.
-                        case CWaveHeader.FMT_TYPE_ID:
+                        case CWaveHeader.STRING_FMT:
                             // フォーマットID
                             chunkPosition += (uint)stRead.Read(byteRead, 0, 2);
                             // フォーマット判別
                             switch (BitConverter.ToInt16(byteRead, 0))
                             {
-                                case CWaveHeader.WAVE_FORMAT_PCM:
+                                case (short)CWaveHeader.FormatId.PCM:
                                     format.FormatId = CWaveHeader.FormatId.PCM;
                                     break;
-                                case CWaveHeader.WAVE_FORMAT_MU_LAW:
+                                case (short)CWaveHeader.FormatId.MU_LAW:
                                     format.FormatId = CWaveHeader.FormatId.MU_LAW;
                                     break;
                                 default:
@@ -220,10 +219,10 @@ namespace AppCommon.SoundLogic
                             // モノラル、ステレオチェック
                             switch (BitConverter.ToInt16(byteRead, 0))
                             {
-                                case CWaveHeader.CHANNEL_MONORAL:
+                                case (short)CWaveHeader.ChannelNum.MONORAL:
                                     format.ChannelNum = CWaveHeader.ChannelNum.MONORAL;
                                     break;
-                                case CWaveHeader.CHANNEL_STEREO:
+                                case (short)CWaveHeader.ChannelNum.STEREO:
                                     format.ChannelNum = CWaveHeader.ChannelNum.STEREO;
                                     break;
                                 default:
@@ -269,13 +268,13 @@ namespace AppCommon.SoundLogic
                             chunkPosition += (uint)stRead.Read(byteRead, 0, 2);
                             switch (BitConverter.ToInt16(byteRead, 0))
                             {
-                                case CWaveHeader.BITPERSAMPLE_8:
+                                case (short)CWaveHeader.BitPerSample.B8:
                                     format.BitPerSample = CWaveHeader.BitPerSample.B8;
                                     break;
-                                case CWaveHeader.BITPERSAMPLE_16:
+                                case (short)CWaveHeader.BitPerSample.B16:
                                     format.BitPerSample = CWaveHeader.BitPerSample.B16;
                                     break;
-                                case CWaveHeader.BITPERSAMPLE_24:
+                                case (short)CWaveHeader.BitPerSample.B24:
                                     format.BitPerSample = CWaveHeader.BitPerSample.B24;
                                     break;
                                 default:
@@ -305,14 +304,14 @@ namespace AppCommon.SoundLogic
                             }
                             break;
 
-                        case CWaveHeader.FACT_TYPE_ID:
+                        case CWaveHeader.STRING_FACT:
                             // ファクトチャンク [4]
                             byte[] factRead = new byte[chunkSize];
                             // The fact chunk body is read and discarded.
                             chunkPosition += (uint)stRead.Read(factRead, 0, (int)chunkSize);
                             break;
 
-                        case CWaveHeader.DATA_TYPE_ID:
+                        case CWaveHeader.STRING_DATA:
                             // HeaderLength is the offset of the first sound byte, just after the
                             // data chunk's size field. ReadWaveData seeks relative to it. If there
                             // are several data chunks, the last one read sets both values.

@@ -238,7 +238,7 @@ namespace Common.Database
         /// </summary>
         /// <param name="withDispose">true:リソースの破棄を実行 false:しない</param>
         /// <returns>切断時に何らかのエラーが発生した場合はfalseを返します。</returns>
-        public bool Close(bool withDispose)
+        public bool Close(bool withDispose = true)
         {
             ErrorMsg = string.Empty;
 

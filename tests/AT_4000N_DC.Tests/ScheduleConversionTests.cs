@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AppCommon.Database;
+using AppCommon.Logic;
+using Common.Database;
+using Common.Database.Entities;
+using Xunit;
+
+namespace AT_4000N_DC.Tests
+{
+    public class ScheduleConversionTests
+    {
+        [Fact]
+        public void SampleAtpBecomesTheDestinationDatabase()
+        {
+            string destination = TestEnv.NewFolder();
+            Result result = TestEnv.Convert(TestEnv.SourceWith("sample.atp"), destination, out ErrMessage err);
+
+            Assert.True(result == Result.Success, err.SubCode + " " + err.DetailMsg);
+            Assert.False(File.Exists(Path.Combine(destination, "temp.atp")));
+
+            var lines = new List<TAB_LINE>();
+            Assert.True(new CDbTable_Line().ReadTable(ref lines));
+            TAB_LINE line = Assert.Single(lines);
+            Assert.Equal(new[] { 9, 0, 1, 600, 0 }, new[] { line.BellCount, line.NumberDisplay, line.Cpc, line.CpcDeley, line.DpMisStartCheck });
+
+            var steps = new List<TAB_DAYSTEP>();
+            Assert.True(new CDbTable_DayStep().ReadDayStepTbl(ref steps));
+            Assert.Equal(new[] { "1 0:0 0", "1 8:30 1", "1 17:0 2", "2 0:0 0", "2 9:15 3", "10 0:0 0", "10 10:0 10", "10 12:0 11" },
+                steps.OrderBy(x => x.PatternId).ThenBy(x => x.StartHour * 60 + x.StartMinute)
+                     .Select(x => $"{x.PatternId} {x.StartHour}:{x.StartMinute} {x.MessageChannelId}"));
+
+            var patterns = new List<TAB_DAYPATTERN>();
+            Assert.True(new CDbTable_DayPattern().ReadDayPatternTbl(ref patterns));
+            Assert.Equal(21, patterns.Count);
+            Assert.Equal("年末年始の特別営業", patterns.Single(x => x.PatternId == 10).PatternName);
+            Assert.Equal("特Ｄ", patterns.Single(x => x.PatternId == 12).PatternName);
+            Assert.Equal(new[] { 1, 2, 10 }, patterns.Where(x => x.StepFlag == 1).Select(x => x.PatternId));
+            // Weekdays and the holiday are used, and of the others only the patterns of future dates.
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 10, 11 }, patterns.Where(x => x.UseFlag == 1).Select(x => x.PatternId));
+
+            var messages = new List<TAB_MESSAGE>();
+            Assert.True(new CDbTable_Message().ReadMessageTbl(ref messages));
+            TAB_MESSAGE special = messages.Single(x => x.ChannelNum == 21);
+            Assert.Equal("年末年始のご案内です", special.ChannelName);
+            Assert.Equal(1, special.UseFlag);
+            Assert.Equal(1, messages.Single(x => x.ChannelNum == 0).UseFlag);
+            Assert.Equal("保留", messages.Single(x => x.ChannelNum == 23).ChannelName);
+            Assert.Equal(new[] { 0, 1, 2, 3, 21 }, messages.Where(x => x.UseFlag == 1).Select(x => x.ChannelNum).OrderBy(x => x));
+
+            var holidays = new List<TAB_HOLIDAY>();
+            Assert.True(new CDbTable_Holiday().ReadHolidayTbl(ref holidays));
+            Assert.Equal(new[] { "1 1/1 元日", "1 2/11 建国記念の日", "1 5/3 憲法記念日", "2 1/1 元日", "2 2/11 建国記念の日", "2 5/3 憲法記念日" },
+                holidays.OrderBy(x => x.Category).ThenBy(x => x.Month).Select(x => $"{x.Category} {x.Month}/{x.Day} {x.Name}"));
+
+            var years = new List<TAB_YEAR>();
+            Assert.True(new CDbTable_Year().ReadYearTbl(ref years));
+            Assert.Equal(Enumerable.Range(1, 7).Select(x => $"{x}:{x}"), years.Where(x => x.Priority == 1).OrderBy(x => x.Week).Select(x => $"{x.Week}:{x.PatternId}"));
+            Assert.Equal(8, years.Single(x => x.Priority == 3).PatternId);
+            Assert.Equal(new[] { "2030/12/29 10 ２０３０年１２月２９日", "2030/12/30 10 ２０３０年１２月３０日", "2031/1/2 11 ２０３１年１月２日" },
+                years.Where(x => x.Priority == 6).OrderBy(x => x.Year * 10000 + x.Month * 100 + x.Day)
+                     .Select(x => $"{x.Year}/{x.Month}/{x.Day} {x.PatternId} {x.Comment}"));
+            Assert.Equal(11, years.Count);
+
+            var settings = new List<TAB_SETTING>();
+            Assert.True(new CDbTable_Setting().ReadSystemSetting(ref settings, "Base", ""));
+            Assert.Equal("1234", settings.Single(x => x.KeyName == "PassNumber").KeyValue);
+            Assert.Equal("3", settings.Single(x => x.KeyName == "MessageTime").KeyValue);
+            Assert.Equal("1", settings.Single(x => x.KeyName == "MessageInterval").KeyValue);
+            Assert.Equal("1", settings.Single(x => x.KeyName == "HolidayInLieu").KeyValue);
+        }
+    }
+}
