@@ -90,6 +90,15 @@ namespace AT_4000N_DC.Tests
             Assert.Equal("", Properties.Settings.Default.ImportFolderPathHistory);
         }
 
+        [Fact]
+        public void TheAccessCheckPassesFoldersWithoutAccessRulesAndStillFailsOtherErrors()
+        {
+            string errMessage = "";
+            Assert.True(AppCommon.Logic.Function.IsFolderAcessPermissionCheck(TestEnv.NewFolder(), ref errMessage), errMessage);
+            Assert.False(AppCommon.Logic.Function.IsFolderAcessPermissionCheck("missing", ref errMessage));
+            Assert.NotEqual("", errMessage);
+        }
+
         /// <summary>
         /// Shows frmMain, clicks a 参照 button and answers the folder dialog with the named button
         /// from a timer on the UI thread; returns the folder box.

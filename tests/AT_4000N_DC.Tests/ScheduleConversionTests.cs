@@ -70,5 +70,61 @@ namespace AT_4000N_DC.Tests
             Assert.Equal("1", settings.Single(x => x.KeyName == "MessageInterval").KeyValue);
             Assert.Equal("1", settings.Single(x => x.KeyName == "HolidayInLieu").KeyValue);
         }
+
+        [Fact]
+        public void BackupFlagLeavesTheHolidayPatternUnusedAndHolidayInLieuOff()
+        {
+            string destination = TestEnv.NewFolder();
+            Assert.Equal(Result.Success, TestEnv.Convert(TestEnv.SourceWith("sample-backup.atp"), destination, out ErrMessage _));
+
+            var patterns = new List<TAB_DAYPATTERN>();
+            Assert.True(new CDbTable_DayPattern().ReadDayPatternTbl(ref patterns));
+            Assert.Equal(0, patterns.Single(x => x.PatternId == 8).UseFlag);
+            var years = new List<TAB_YEAR>();
+            Assert.True(new CDbTable_Year().ReadYearTbl(ref years));
+            Assert.DoesNotContain(years, x => x.Priority == 3);
+            var settings = new List<TAB_SETTING>();
+            Assert.True(new CDbTable_Setting().ReadSystemSetting(ref settings, "Base", "HolidayInLieu"));
+            Assert.Equal("0", Assert.Single(settings).KeyValue);
+        }
+
+        [Fact]
+        public void OnlyOneAtpFileIsConverted()
+        {
+            string source = TestEnv.SourceWith("sample.atp", "sample-backup.atp");
+            string destination = TestEnv.NewFolder();
+
+            Assert.Equal(Result.Fail, TestEnv.Convert(source, destination, out ErrMessage err));
+            Assert.Equal(CMessageDlg.MsgSubCode.ATP_TWO_FILE, err.SubCode);
+            Assert.Empty(Directory.GetFiles(destination));
+
+            Assert.Equal(Result.None, TestEnv.Convert(TestEnv.NewFolder(), destination, out err));
+            Assert.Empty(Directory.GetFiles(destination));
+        }
+
+        [Fact]
+        public void AWrongHeaderOrDatabaseLeavesNoDatabaseBehind()
+        {
+            byte[] sample = File.ReadAllBytes(Path.Combine(TestEnv.TestData, "sample.atp"));
+            var cases = new[]
+            {
+                // product code, type code, then a good header before something that is no database
+                (Offset: 0, Bytes: new byte[] { (byte)'X' }, SubCode: CMessageDlg.MsgSubCode.ATP_HEADER_CHECK),
+                (Offset: 8, Bytes: new byte[] { (byte)'X' }, SubCode: CMessageDlg.MsgSubCode.ATP_HEADER_CHECK),
+                (Offset: 64, Bytes: new byte[4096], SubCode: CMessageDlg.MsgSubCode.ATP_READ_FAIL),
+            };
+            foreach (var c in cases)
+            {
+                byte[] atp = (byte[])sample.Clone();
+                c.Bytes.CopyTo(atp, c.Offset);
+                string source = TestEnv.NewFolder();
+                File.WriteAllBytes(Path.Combine(source, "broken.atp"), atp);
+                string destination = TestEnv.NewFolder();
+
+                Assert.Equal(Result.Fail, TestEnv.Convert(source, destination, out ErrMessage err));
+                Assert.Equal(c.SubCode, err.SubCode);
+                Assert.Empty(Directory.GetFiles(destination));
+            }
+        }
     }
 }

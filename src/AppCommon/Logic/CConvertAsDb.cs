@@ -49,11 +49,12 @@ namespace AppCommon.Logic
         }
 
         /// <summary>
-        /// Opens the output database at the fixed output path using a password.
+        /// Opens the output database at the fixed output path with the password that CopyOriginalDb
+        /// gave it.
         /// </summary>
         public bool OpenAsDb()
         {
-            return Open(string.Format("Data Source={0};password={1}", AppCommon.Base.ProgramBase.OutputAsDbFile, "DB_PASSWORD_PLACEHOLDER"), true);
+            return OpenSrc(AppCommon.Base.ProgramBase.OutputAsDbFile, true);
         }
 
         /// <summary>

@@ -795,10 +795,7 @@ namespace AppCommon.Logic
 
                     #region チャンネル番号
                     //----- 20210902 通話時間変更（火・日付インポート対応）対応 -----
-                    if      (mes.fldCh == PATTERN_NO_SPECIFICDAY_B) wMes.ChannelNum = 21;
-                    else if (mes.fldCh == PATTERN_NO_SPECIFICDAY_C) wMes.ChannelNum = 22;
-                    else if (mes.fldCh == PATTERN_NO_SPECIFICDAY_D) wMes.ChannelNum = 23;
-                    else                                            wMes.ChannelNum = mes.fldCh;  // その他はそのまま
+                    wMes.ChannelNum = ToChannelNum(mes.fldCh);
                     //----- 20210902 通話時間変更（火・日付インポート対応）対応 -----
                     #endregion
 
@@ -856,6 +853,17 @@ namespace AppCommon.Logic
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// 変換元のチャンネル番号から変換先のチャンネル番号を取得 (音声ファイルの変換も同じ割当て)
+        /// </summary>
+        internal static int ToChannelNum(int fldCh)
+        {
+            if      (fldCh == PATTERN_NO_SPECIFICDAY_B) return 21;
+            else if (fldCh == PATTERN_NO_SPECIFICDAY_C) return 22;
+            else if (fldCh == PATTERN_NO_SPECIFICDAY_D) return 23;
+            else                                        return fldCh;  // その他はそのまま
         }
 
         /// <summary>

@@ -64,12 +64,9 @@ namespace AppCommon.Logic
 
             try
             {
-                // 変換元チャンネル → 変換先チャンネル (CConvertAtp.MakeListMessage と同じ割当て)
+                // 変換元チャンネル → 変換先チャンネル (スケジュールのメッセージと同じ割当て)
                 string name = Path.GetFileName(file);
-                int channel = Function.ParseInt(isBin ? name.Substring(3, 2) : name.Substring(4, 2));
-                if (channel == 10) channel = 21;
-                else if (channel == 11) channel = 22;
-                else if (channel == 12) channel = 23;
+                int channel = CConvertAtp.ToChannelNum(Function.ParseInt(isBin ? name.Substring(3, 2) : name.Substring(4, 2)));
 
                 TAB_MESSAGE message = ChannelLogic.MesTbl.FirstOrDefault(x => x.ChannelNum == channel);
                 if (message == null)
