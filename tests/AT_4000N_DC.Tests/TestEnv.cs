@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using AppCommon.Base;
 using AppCommon.Logic;
-using AT_4000N_DC;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
