@@ -60,6 +60,7 @@ namespace AT_4000N_DC.Tests
             Assert.Equal(folder, box.Text);
             Assert.NotEqual(Color.Gray, box.ForeColor);
             Assert.Equal(folder, ProgramBase.FolderPathImport);
+            Properties.Settings.Default.Reload();
             Assert.Equal(folder, Properties.Settings.Default.ImportFolderPathHistory);
         }
 
@@ -74,6 +75,7 @@ namespace AT_4000N_DC.Tests
 
             Assert.Equal(folder, box.Text);
             Assert.Equal(folder, ProgramBase.FolderPathExport);
+            Properties.Settings.Default.Reload();
             Assert.Equal(folder, Properties.Settings.Default.ExportFolderPathHistory);
         }
 
