@@ -149,7 +149,7 @@ namespace AT_4000N_DC
 			}
 			finally
 			{
-				Cursor.Current = Cursors.WaitCursor;
+				Cursor.Current = Cursors.Default;
 			}
 
 		}
@@ -192,7 +192,7 @@ namespace AT_4000N_DC
 			}
 			finally
 			{
-				Cursor.Current = Cursors.WaitCursor;
+				Cursor.Current = Cursors.Default;
 			}
 		}
 
