@@ -145,11 +145,11 @@ namespace Common.Base
                         catch
                         {
                             WriteDebugTextLog(eventLog, string.Empty, true);
-                            // Failure is reported only when the third write and its debug note
-                            // both fail. Otherwise the outcome is true.
-                            logWriteSuccess = false;
-                            return;
                         }
+                        // A failed third write is reported whether or not its debug note was
+                        // written.
+                        logWriteSuccess = false;
+                        return;
                     }
                 }
             }
@@ -223,14 +223,21 @@ namespace Common.Base
         }
         public void WriteLog(StEventLog eventLog)
         {
-            // The system mutex orders writers across processes. An abandoned mutex surfaces as
-            // AbandonedMutexException and is rethrown.
+            // The system mutex orders writers across processes. A mutex abandoned by a writer that
+            // died is owned by this thread once WaitOne reports it, and is released below.
             using (Mutex mut = new Mutex(false, NUMBERDED_TICKET_NAME_LOG))
             {
                 bool acquired = false;
                 try
                 {
-                    acquired = mut.WaitOne(MAX_WAITTIME_LOG, false);
+                    try
+                    {
+                        acquired = mut.WaitOne(MAX_WAITTIME_LOG, false);
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        acquired = true;
+                    }
                     if (acquired)
                     {
                         // The lock on a fresh instance never contends, so the mutex is the only
@@ -249,6 +256,11 @@ namespace Common.Base
                             System.IO.File.AppendAllText(logFullPath, MakeLogLine(eventLog), System.Text.Encoding.GetEncoding("Shift_JIS"));
 
                         }
+                    }
+                    else
+                    {
+                        // Not written: the caller's retries and failure report take over.
+                        throw new TimeoutException(NUMBERDED_TICKET_NAME_LOG);
                     }
                 }
                 catch (Exception)
@@ -285,8 +297,8 @@ namespace Common.Base
         /// </summary>
         private string MakeLogLine(StEventLog eventLog)
         {
-            // Comma-separated, but fields are not escaped, so a message containing commas shifts
-            // the columns.
+            // Comma-separated. The message and notes, the free-text fields, are quoted when they
+            // hold a comma or a quote, so the columns stay in place.
             StringBuilder oLogLine = new StringBuilder(256);
 
             oLogLine.AppendFormat("{0},", LogTypeConv(eventLog.Type)); //ログ種別
@@ -296,11 +308,19 @@ namespace Common.Base
             oLogLine.AppendFormat("0x{0:X8},", eventLog.Code); //Textlogコード
             oLogLine.AppendFormat("0x{0:X8},", eventLog.SubCode); //Textlogコード
             oLogLine.AppendFormat("{0},", eventLog.Source); //プログラム名
-            oLogLine.AppendFormat("{0},", eventLog.Message); //ログ情報（プログラム名、メッセージ、ログ以前の最大２項目）
-            oLogLine.AppendFormat("{0},", eventLog.Notes); //備考情報（ステータス情報がある場合）
+            oLogLine.AppendFormat("{0},", CsvField(eventLog.Message)); //ログ情報（プログラム名、メッセージ、ログ以前の最大２項目）
+            oLogLine.AppendFormat("{0},", CsvField(eventLog.Notes)); //備考情報（ステータス情報がある場合）
             oLogLine.AppendFormat("{0}\r\n", eventLog.HostName); //PC名
 
             return oLogLine.ToString();
+        }
+
+        /// <summary>
+        /// Quotes a field that holds a comma or a quote, doubling the quotes inside it.
+        /// </summary>
+        private static string CsvField(string field)
+        {
+            return field != null && (field.Contains(",") || field.Contains("\"")) ? "\"" + field.Replace("\"", "\"\"") + "\"" : field;
         }
 
         /// <summary>
@@ -320,9 +340,8 @@ namespace Common.Base
                     return "注意";
                 case (short)LogType.WARNING: //警告
                     return "警告";
-                // ERROR is labelled the same as unknown types.
                 case (short)LogType.ERROR://エラー
-                    return "不明";
+                    return "エラー";
                 default:
                     return "不明";
             }
@@ -347,9 +366,8 @@ namespace Common.Base
 
                 //ログファイル一覧取得
                 string FileDir = System.IO.Path.GetDirectoryName(FileFullPath);
-                // Only the extension is dropped here, but the current file is moved without its
-                // extension. A name such as app.log therefore fails the Move, while an
-                // extensionless name works. Rotated files become "app.01" and so on.
+                // The extension is dropped from the rotated names, so app.log becomes "app.01"
+                // and so on.
                 string FileName = System.IO.Path.GetFileNameWithoutExtension(FileFullPath);
 
                 //ローテーションを行う
@@ -365,7 +383,7 @@ namespace Common.Base
                     }
                     else if (i == 0)//カレントログファイル
                     {
-                        System.IO.File.Move(FileDir + @"\" + FileName, FileDir + @"\" + FileName + "." + string.Format("{0:D2}", i + 1));
+                        System.IO.File.Move(FileFullPath, FileDir + @"\" + FileName + "." + string.Format("{0:D2}", i + 1));
                     }
                     else
                     {

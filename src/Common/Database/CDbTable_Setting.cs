@@ -347,9 +347,21 @@ namespace Common.Database
 		public List<TAB_SETTING> GetFixedPatternName()
 		{
 			List<TAB_SETTING> tabSet = null;
+
+			// Only a connection of its own is opened and closed here; a shared one is left to its
+			// owner.
+			if (ConnectMode != false)
+			{
+				Db = new CSqLite();
+				if (Db.Open(false, true) == false)
+				{
+					ErrorMessage = Db.ErrorMessage;
+					return tabSet;
+				}
+			}
+
 			try
 			{
-				Db.Open(false, true);
 				// eToneの固定の登録名リストを作成
 				using (CDbTable_Setting dbSetting = new CDbTable_Setting(Db))
 				{
@@ -364,7 +376,10 @@ namespace Common.Database
 			}
 			finally
 			{
-				Db.Close(true);
+				if (ConnectMode != false)
+				{
+					Db.Close(true);
+				}
 			}
 			return tabSet;
 		}

@@ -197,6 +197,8 @@ namespace Common.Database
                 if (Conn == null)
                 {
                     Conn = new SQLiteConnection();
+                    // A new connection after Dispose is disposed again by the next Dispose.
+                    disposedValue = false;
                 }
                 Conn.ConnectionString = connectionString;
                 Conn.Open();
@@ -293,10 +295,11 @@ namespace Common.Database
         {
             bool ret = true;
             ErrorMsg = string.Empty;
+            SQLiteCommand cmd = null;
 
             try
             {
-                var cmd = new SQLiteCommand(sqlText, Conn);
+                cmd = new SQLiteCommand(sqlText, Conn);
                 cmd.CommandTimeout = CommandTimeout;
                 // ParamInfo is filled only by the overload that takes StParameter.
                 // CreateSqlCommand clears it, so the parameters apply to one command only.
@@ -319,6 +322,11 @@ namespace Common.Database
                 ErrorMsg = ex.Message;
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
                 ret = false;
+            }
+            finally
+            {
+                // The command and its prepared statement are released on every path.
+                cmd?.Dispose();
             }
 
             return ret;
@@ -361,10 +369,11 @@ namespace Common.Database
         {
             bool ret = true;
             ErrorMsg = string.Empty;
+            SQLiteCommand cmd = null;
 
             try
             {
-                var cmd = new SQLiteCommand(sqlText, Conn);
+                cmd = new SQLiteCommand(sqlText, Conn);
                 cmd.CommandTimeout = CommandTimeout;
                 // Same single-use parameter rule as ExecNonQuery: any pending ParamInfo is used
                 // here and then cleared.
@@ -387,6 +396,11 @@ namespace Common.Database
                 ErrorMsg = ex.Message;
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
                 ret = false;
+            }
+            finally
+            {
+                // The command and its prepared statement are released on every path.
+                cmd?.Dispose();
             }
 
             return ret;
@@ -816,8 +830,8 @@ namespace Common.Database
         #region IDisposable Support
 
         /// <summary>
-        /// Makes Dispose idempotent. Once this is set, Conn stays null, and a later Open creates a
-        /// new connection.
+        /// Makes Dispose idempotent. Once this is set, Conn stays null until a later Open creates a
+        /// new connection and clears the flag again.
         /// </summary>
         private bool disposedValue = false; // To detect redundant calls
 

@@ -194,9 +194,10 @@ namespace Common.Logic
                 byte[] MyByte = MyEnc.GetBytes(target);
 
                 // Slicing by bytes can cut a multi-byte character in half. The decoder then emits
-                // U+FFFD for the partial bytes and does not throw. A range outside the array
-                // throws, which is logged and gives an empty string.
-                return MyEnc.GetString(MyByte, pos - 1, size);
+                // U+FFFD for the partial bytes and does not throw. A size past the end takes the
+                // bytes up to the end; a start outside the array throws, which is logged and gives
+                // an empty string.
+                return MyEnc.GetString(MyByte, pos - 1, Math.Min(size, MyByte.Length - pos + 1));
             }
             catch (Exception ex)
             {
