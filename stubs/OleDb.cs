@@ -13,7 +13,7 @@ using System.Web.Script.Serialization;
 
 namespace System.Data.OleDb
 {
-    public class OleDbConnection
+    public class OleDbConnection : IDisposable
     {
         /// <summary>The Data Source file, with the program's '\' separators made native.</summary>
         internal string DataSource { get; private set; }
@@ -33,6 +33,11 @@ namespace System.Data.OleDb
         }
 
         public void Close()
+        {
+        }
+
+        /// <summary>Holds no handle: each read runs mdb-json on its own.</summary>
+        public void Dispose()
         {
         }
 

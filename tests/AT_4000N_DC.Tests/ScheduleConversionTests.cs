@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using AppCommon.Base;
 using AppCommon.Database;
 using AppCommon.Logic;
 using Common.Database;
@@ -69,6 +72,65 @@ namespace AT_4000N_DC.Tests
             Assert.Equal("3", settings.Single(x => x.KeyName == "MessageTime").KeyValue);
             Assert.Equal("1", settings.Single(x => x.KeyName == "MessageInterval").KeyValue);
             Assert.Equal("1", settings.Single(x => x.KeyName == "HolidayInLieu").KeyValue);
+        }
+
+        /// <summary>Connections opened and not yet closed, in this process.</summary>
+        private static long OpenConnections => SQLiteConnection.OpenCount - SQLiteConnection.CloseCount;
+
+        [Fact]
+        public void LookupsOnTheirOwnConnectionReadTheConvertedTablesAndCloseIt()
+        {
+            Assert.Equal(Result.Success, TestEnv.Convert(TestEnv.SourceWith("sample.atp"), TestEnv.NewFolder(), out ErrMessage _));
+            var years = new List<TAB_YEAR>();
+            Assert.True(new CDbTable_Year().ReadYearTbl(ref years));
+            long open = OpenConnections;
+
+            Assert.Equal(Enumerable.Range(0, 21), new CDbTable_DayPattern().Find(1).Select(x => x.PatternId));
+            Assert.Equal("年末年始の特別営業", new CDbTable_DayPattern().GetPatternInfo(1, 10).PatternName);
+            Assert.Equal(21, new CDbTable_DayPattern().GetPatternInfo(1).Count);
+            Assert.Equal(new[] { "0:0 0", "8:30 1", "17:0 2" }, new CDbTable_DayStep().GetDayStepInfo(1, 1).Select(x => $"{x.StartHour}:{x.StartMinute} {x.MessageChannelId}"));
+            Assert.Equal(3, new CDbTable_DayStep().GetDayStepCount(1, 1));
+            Assert.Equal(new[] { "元日", "建国記念の日", "憲法記念日" }, new CDbTable_Holiday().Find((AppCommon.HolidayCategory)2).Select(x => x.Name));
+            Assert.True(new CDbTable_Holiday().Exist(2, 11));
+            Assert.Equal(11, new CDbTable_Year().Find(1).Count);
+            Assert.True(new CDbTable_Year().Exist(years[0]));
+            Assert.NotNull(new CDbTable_Setting().GetFixedPatternName());
+            // Each call opens a connection of its own, even on the same instance.
+            using (var table = new CDbTable_Message())
+            {
+                table.UpdateChannelNameAndUseFlag(new List<TAB_MESSAGE> { new TAB_MESSAGE { ChannelNum = 5, ChannelName = "五", UseFlag = 1 } });
+                table.UpdateChannelNameAndUseFlag(new List<TAB_MESSAGE> { new TAB_MESSAGE { ChannelNum = 6, UseFlag = 1 } });
+                Assert.Null(table.ErrorMessage);
+            }
+
+            Assert.Equal(open, OpenConnections);
+            var messages = new List<TAB_MESSAGE>();
+            Assert.True(new CDbTable_Message().ReadMessageTbl(ref messages, 5, 2));
+            Assert.Equal(new[] { "5 五 1", "6  1" }, messages.Select(x => $"{x.ChannelNum} {x.ChannelName} {x.UseFlag}"));
+        }
+
+        [Fact]
+        public void AFailedRangeQueryReturnsFalseAndASharedConnectionStaysOpen()
+        {
+            // A database without the message table, as a query that throws.
+            LocalData.DataFolderPath = TestEnv.NewFolder();
+            long open = OpenConnections;
+            var messages = new List<TAB_MESSAGE>();
+            var table = new CDbTable_Message();
+            Assert.False(table.ReadMessageTbl(ref messages, 1, 3));
+            Assert.NotNull(table.ErrorMessage);
+            Assert.Equal(open, OpenConnections);
+
+            Assert.Equal(Result.Success, TestEnv.Convert(TestEnv.SourceWith("sample.atp"), TestEnv.NewFolder(), out ErrMessage _));
+            using (var db = new CSqLite())
+            {
+                Assert.True(db.Open());
+                Assert.NotNull(new CDbTable_Setting(db).GetFixedPatternName());
+                Assert.Equal(ConnectionState.Open, db.Conn.State);
+                var settings = new List<TAB_SETTING>();
+                Assert.True(new CDbTable_Setting(db).ReadSystemSetting(ref settings, "Base", "PassNumber"));
+                Assert.Equal("1234", Assert.Single(settings).KeyValue);
+            }
         }
 
         [Fact]

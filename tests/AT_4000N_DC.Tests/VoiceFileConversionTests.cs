@@ -24,13 +24,14 @@ namespace AT_4000N_DC.Tests
             return file;
         }
 
-        /// <summary>A RIFF wave file of PCM samples.</summary>
-        private static byte[] WavFile(short channels, int rate, short bits, byte[] data)
+        /// <summary>A RIFF wave file of PCM samples, with the chunk given (ID, size, body) before the data.</summary>
+        private static byte[] WavFile(short channels, int rate, short bits, byte[] data, byte[] chunk = null)
         {
+            chunk = chunk ?? new byte[0];
             var stream = new MemoryStream();
             var writer = new BinaryWriter(stream);
             writer.Write(Encoding.ASCII.GetBytes("RIFF"));
-            writer.Write(36 + data.Length);
+            writer.Write(36 + chunk.Length + data.Length);
             writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
             writer.Write(16);
             writer.Write((short)1);
@@ -39,6 +40,7 @@ namespace AT_4000N_DC.Tests
             writer.Write(rate * channels * bits / 8);
             writer.Write((short)(channels * bits / 8));
             writer.Write(bits);
+            writer.Write(chunk);
             writer.Write(Encoding.ASCII.GetBytes("data"));
             writer.Write(data.Length);
             writer.Write(data);
@@ -103,17 +105,22 @@ namespace AT_4000N_DC.Tests
         {
             byte[] data = Sound(3200);
             string destination = TestEnv.NewFolder();
-            string source = SourceWith(new Dictionary<string, byte[]> { ["Msg_01.wav"] = WavFile(1, 16000, 16, data) });
+            // A LIST chunk of odd size, followed by its pad byte, before the data of the second file.
+            byte[] list = Encoding.ASCII.GetBytes("LIST\x07\0\0\0INFOabc\0");
+            string source = SourceWith(new Dictionary<string, byte[]> { ["Msg_01.wav"] = WavFile(1, 16000, 16, data), ["Msg_02.wav"] = WavFile(1, 16000, 16, data, list) });
 
             Assert.Equal(Result.Success, TestEnv.Convert(source, destination, out ErrMessage _));
 
-            string file = Path.Combine(destination, "MSG", "ch001.dat");
-            var header = new CWaveHeader.PRIVATE_FILE_HEADER_AT4000N();
-            Assert.True(CSoundFileRead.ReadPrivateHeaderAT4000N(file, ref header));
-            Assert.Equal((byte)CWaveHeader.FormatFlag.PCM16, header.FmtFlag);
-            Assert.Equal(100u, header.RecordTime);
-            Assert.Equal(data, File.ReadAllBytes(file).Skip(64));
-            Assert.Equal(1, Messages().Single(x => x.ChannelNum == 1).ExistFlag);
+            foreach (int channel in new[] { 1, 2 })
+            {
+                string file = Path.Combine(destination, "MSG", $"ch{channel:D3}.dat");
+                var header = new CWaveHeader.PRIVATE_FILE_HEADER_AT4000N();
+                Assert.True(CSoundFileRead.ReadPrivateHeaderAT4000N(file, ref header));
+                Assert.Equal((byte)CWaveHeader.FormatFlag.PCM16, header.FmtFlag);
+                Assert.Equal(100u, header.RecordTime);
+                Assert.Equal(data, File.ReadAllBytes(file).Skip(64));
+                Assert.Equal(1, Messages().Single(x => x.ChannelNum == channel).ExistFlag);
+            }
         }
 
         [Fact]

@@ -32,11 +32,13 @@ namespace AT_4000N_DC.Tests
             }
         }
 
+        /// <summary>Templates numbered 1..count, each with a pause tag into its old message.</summary>
         private static XDocument Sentences(int count)
         {
             return new XDocument(new XElement("VoiceCreateSentence",
                 new XElement("Template", Enumerable.Range(1, count).Select(n =>
-                    new XElement("Sentence", new XAttribute("number", n), new XAttribute("title", "old" + n), new XElement("Message", "old message " + n)))),
+                    new XElement("Sentence", new XAttribute("number", n), new XAttribute("title", "old" + n), new XElement("Message", "old message " + n),
+                        new XElement("VTMLTag", new XAttribute("tag", "VTML_PAUSE"), new XAttribute("insertIndex", 3), new XAttribute("endIndex", 3))))),
                 new XElement("UserSentence")));
         }
 
@@ -71,9 +73,9 @@ namespace AT_4000N_DC.Tests
                 sentences.Select(x => x.Attribute("title").Value));
             Assert.Equal("はい、○○会社でございます。", sentences[10].Element("Message").Value);
             Assert.Equal("お電話ありがとうございました。", sentences[11].Element("Message").Value);
-            // Pause tags after the first sentence of templates 3 to 10.
+            // The old tags are gone; one pause tag after the first sentence of templates 3 to 10.
             Assert.Equal(new[] { "", "", "40", "40", "42", "42", "42", "42", "42", "42", "", "" },
-                sentences.Select(x => (string)x.Element("VTMLTag")?.Attribute("insertIndex") ?? ""));
+                sentences.Select(x => string.Join(" ", x.Elements("VTMLTag").Select(tag => (string)tag.Attribute("insertIndex")))));
         }
 
         [Fact]

@@ -658,13 +658,16 @@ namespace AppCommon.Access
         }
 
         /// <summary>
-        /// This only sets the flag; the connection is not closed here, so callers must call Close
-        /// themselves.
+        /// Disposes the connection, which also closes it when a caller has not called Close.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (!disposedValue)
             {
+                if (disposing)
+                {
+                    MDB?.Dispose();
+                }
                 disposedValue = true;
             }
         }

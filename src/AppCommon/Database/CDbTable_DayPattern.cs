@@ -45,6 +45,17 @@ namespace AppCommon.Database
         public List<TAB_DAYPATTERN> Find(int groupId)
         {
             var returnValue = new List<TAB_DAYPATTERN>();
+
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return returnValue;
+                }
+            }
+
             try
             {
                 using (var db = new DataContext(Db.Conn))
@@ -59,16 +70,32 @@ namespace AppCommon.Database
                                MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
 
+            if (ConnectMode)
+            {
+                Db.Close();
+            }
+
             return returnValue;
         }
 
         /// <summary>
         /// Returns null when no pattern has this group and id; a new empty entity is returned only
-        /// when the query throws.
+        /// when the database cannot be opened or the query throws.
         /// </summary>
         public TAB_DAYPATTERN GetPatternInfo(int groupId, int patternId)
         {
             var returnValue = new TAB_DAYPATTERN();
+
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return returnValue;
+                }
+            }
+
             try
             {
                 using (var db = new DataContext(Db.Conn))
@@ -84,6 +111,11 @@ namespace AppCommon.Database
                                MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
 
+            if (ConnectMode)
+            {
+                Db.Close();
+            }
+
             return returnValue;
         }
 
@@ -93,6 +125,17 @@ namespace AppCommon.Database
         public List<TAB_DAYPATTERN> GetPatternInfo(int groupId)
         {
             var returnValue = new List<TAB_DAYPATTERN>();
+
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return returnValue;
+                }
+            }
+
             try
             {
                 using (var db = new DataContext(Db.Conn))
@@ -106,6 +149,11 @@ namespace AppCommon.Database
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" +
                                MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
+            }
+
+            if (ConnectMode)
+            {
+                Db.Close();
             }
 
             return returnValue;

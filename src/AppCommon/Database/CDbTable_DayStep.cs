@@ -34,24 +34,34 @@ namespace AppCommon.Database
         }
         /// <summary>
         /// Returns one pattern of one group, ordered by start hour, then start minute. On any error
-        /// it logs and returns an empty list, so an empty result does not show whether the query
-        /// failed.
+        /// it logs, sets ErrorMessage and returns an empty list.
         /// </summary>
         public List<TAB_DAYSTEP> GetDayStepInfo(int groupId, int patternNo)
         {
             List<TAB_DAYSTEP> list = new List<TAB_DAYSTEP>();
+            // An owned connection is opened for this read alone and not kept in Db, because
+            // CopyStep reads through here while its own connection is open.
+            CSqLite sqLite = ConnectMode ? new CSqLite() : Db;
+            if (ConnectMode && !sqLite.Open())
+            {
+                this.ErrorMessage = sqLite.ErrorMessage;
+                return list;
+            }
             try
             {
-                // Uses Db.Conn as it stands, opening nothing, so Db must already hold a
-                // connection.
-                using (var db = new DataContext(Db.Conn))
+                using (var db = new DataContext(sqLite.Conn))
                 {
                     list = db.GetTable<TAB_DAYSTEP>().Where(x => x.GroupId == groupId && x.PatternId == patternNo).OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute).ToList();
                 }
             }
             catch (Exception err)
             {
+                this.ErrorMessage = err.Message;
                 Common.Base.CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + System.Reflection.MethodInfo.GetCurrentMethod().Name + "():" + err.Message);
+            }
+            if (ConnectMode)
+            {
+                sqLite.Close();
             }
 
             return list;
@@ -63,16 +73,27 @@ namespace AppCommon.Database
         public List<TAB_DAYSTEP> GetDayStepInfo(int groupId)
         {
             List<TAB_DAYSTEP> list = new List<TAB_DAYSTEP>();
+            CSqLite sqLite = ConnectMode ? new CSqLite() : Db;
+            if (ConnectMode && !sqLite.Open())
+            {
+                this.ErrorMessage = sqLite.ErrorMessage;
+                return list;
+            }
             try
             {
-                using (var db = new DataContext(Db.Conn))
+                using (var db = new DataContext(sqLite.Conn))
                 {
                     list = db.GetTable<TAB_DAYSTEP>().Where(x => x.GroupId == groupId).OrderBy(x => x.PatternId).ThenBy(x => x.StartHour).ThenBy(x => x.StartMinute).ToList();
                 }
             }
             catch (Exception err)
             {
+                this.ErrorMessage = err.Message;
                 Common.Base.CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + System.Reflection.MethodInfo.GetCurrentMethod().Name + "():" + err.Message);
+            }
+            if (ConnectMode)
+            {
+                sqLite.Close();
             }
 
             return list;
@@ -84,23 +105,35 @@ namespace AppCommon.Database
         public List<TAB_DAYSTEP> GetDayStepInfo()
         {
             List<TAB_DAYSTEP> list = new List<TAB_DAYSTEP>();
+            CSqLite sqLite = ConnectMode ? new CSqLite() : Db;
+            if (ConnectMode && !sqLite.Open())
+            {
+                this.ErrorMessage = sqLite.ErrorMessage;
+                return list;
+            }
             try
             {
-                using (var db = new DataContext(Db.Conn))
+                using (var db = new DataContext(sqLite.Conn))
                 {
                     list = db.GetTable<TAB_DAYSTEP>().OrderBy(x => x.PatternId).ThenBy(x => x.GroupId).ThenBy(x=> x.StartHour).ThenBy(x=>x.StartMinute).ToList();
                 }
             }
             catch (Exception err)
             {
+                this.ErrorMessage = err.Message;
                 Common.Base.CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + System.Reflection.MethodInfo.GetCurrentMethod().Name + "():" + err.Message);
+            }
+            if (ConnectMode)
+            {
+                sqLite.Close();
             }
 
             return list;
         }
         /// <summary>
         /// Counts the steps of one pattern. -1 is kept only if counting itself throws; a failed
-        /// query gives 0, because GetDayStepInfo returns an empty list on error.
+        /// query gives 0, because GetDayStepInfo returns an empty list on error and sets
+        /// ErrorMessage.
         /// </summary>
         public int GetDayStepCount(int groupId, int patternNo)
         {
@@ -159,10 +192,12 @@ namespace AppCommon.Database
 
         /// <summary>
         /// Duplicates the steps of one pattern into another pattern of the same group. Rows already
-        /// in the destination are kept, so copying twice gives doubled steps.
+        /// in the destination are kept, so copying twice gives doubled steps. A failed read of the
+        /// source leaves its reason in ErrorMessage.
         /// </summary>
         public void CopyStep(int groupId, int patternNoCopySource, int patternNoCopyDestination)
         {
+            this.ErrorMessage = null;
             if (ConnectMode)
             {
                 Db = new CSqLite();
@@ -229,6 +264,7 @@ namespace AppCommon.Database
         /// </summary>
         public void UpdateStepMessage(int groupId, int patternId, int hour, int minute, int messageChanel)
         {
+            this.ErrorMessage = null;
              if (ConnectMode)
             {
                 Db = new CSqLite();
@@ -288,6 +324,7 @@ namespace AppCommon.Database
         /// </summary>
         public void InsertStep(int groupId, int patternId, int hour, int minute, int messageChanel)
         {
+            this.ErrorMessage = null;
             if (ConnectMode)
             {
                 Db = new CSqLite();
@@ -429,6 +466,7 @@ namespace AppCommon.Database
         /// </summary>
         public void RemoveStep(int groupId, int patternId, int hour, int minute)
         {
+            this.ErrorMessage = null;
             if (ConnectMode)
             {
                 Db = new CSqLite();
@@ -486,6 +524,7 @@ namespace AppCommon.Database
         /// </summary>
         public void RemoveStep(int groupId, int patternId)
         {
+            this.ErrorMessage = null;
             if (ConnectMode)
             {
                 Db = new CSqLite();

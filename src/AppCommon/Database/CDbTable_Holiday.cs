@@ -56,9 +56,15 @@ namespace AppCommon.Database
         public List<TAB_HOLIDAY> Find(HolidayCategory category)
         {
             List<TAB_HOLIDAY> list = new List<TAB_HOLIDAY>();
+
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                if (!Db.Open(false, true)) { ErrorMessage = Db.ErrorMessage; return list; }
+            }
+
             try
             {
-                // Uses whatever connection Db currently holds; this method opens none.
                 using (DataContext context = new DataContext(Db.Conn))
                 {
                     list = GetFindQuery(context, category).ToList();
@@ -69,6 +75,11 @@ namespace AppCommon.Database
                 // Errors are logged only, so a failure and an empty category both give an empty
                 // list.
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
+            }
+
+            if (ConnectMode)
+            {
+                Db.Close(true);
             }
 
             return list;
@@ -82,6 +93,13 @@ namespace AppCommon.Database
         public bool Exist(int month, int day)
         {
             bool result = false;
+
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                if (!Db.Open(false, true)) { ErrorMessage = Db.ErrorMessage; return result; }
+            }
+
             try
             {
                 using (DataContext context = new DataContext(Db.Conn))
@@ -96,6 +114,11 @@ namespace AppCommon.Database
             catch (Exception ex)
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
+            }
+
+            if (ConnectMode)
+            {
+                Db.Close(true);
             }
 
             return result;

@@ -87,8 +87,6 @@ namespace AppCommon.Database
                 }
             }
 
-            // Only the exception is logged here and ErrorMessage is not set, so after a query
-            // failure ErrorMessage may still hold text from an earlier call.
             try
             {
                 using (var tun = new DataContext(Db.Conn))
@@ -100,6 +98,7 @@ namespace AppCommon.Database
             }
             catch(Exception ex) 
             {
+                this.ErrorMessage = ex.Message;
                 ret = false;
                 CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }

@@ -170,13 +170,22 @@ namespace AppCommon.Database
                 }
             }
 
-            // デバッグ用
-            DataContext tun = new DataContext(Db.Conn);
-            // The generated SQL is written to the console each time this runs.
-            tun.Log = Console.Out;
-            // start_id - 1 < MessageNum is the integer form of MessageNum >= start_id, so the
-            // range includes start_id.
-            messageTbl = tun.GetTable<TAB_MESSAGE>().Where(x => start_id - 1 < x.MessageNum && x.MessageNum < start_id + channel_num).ToList();
+            try
+            {
+                // デバッグ用
+                DataContext tun = new DataContext(Db.Conn);
+                // The generated SQL is written to the console each time this runs.
+                tun.Log = Console.Out;
+                // start_id - 1 < MessageNum is the integer form of MessageNum >= start_id, so the
+                // range includes start_id.
+                messageTbl = tun.GetTable<TAB_MESSAGE>().Where(x => start_id - 1 < x.MessageNum && x.MessageNum < start_id + channel_num).ToList();
+            }
+            catch (Exception ex)
+            {
+                retVal = false;
+                this.ErrorMessage = ex.Message;
+                CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
+            }
 
             // DB切断
             if (ConnectMode)
@@ -298,9 +307,8 @@ namespace AppCommon.Database
         /// <param name="msgList"></param>
         public void UpdateChannelNameAndUseFlag(List<TAB_MESSAGE> msgList)
         {
-            // Updates every stored row that shares each entry's ChannelNum. Failures are only
-            // logged, since the method returns nothing and does not set ErrorMessage inside the
-            // try.
+            // Updates every stored row that shares each entry's ChannelNum. The method returns
+            // nothing, so a failure is logged and left in ErrorMessage.
             if (ConnectMode)
             {
                 Db = new CSqLite();
@@ -361,15 +369,22 @@ namespace AppCommon.Database
                             // ロールバック
                             tun.Transaction.Rollback();
                         }
+                        ErrorMessage = ex.Message;
                         CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
                     }
                 }
             }
             catch (Exception ex)
             {
+                ErrorMessage = ex.Message;
                 CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
 
+            // DB切断
+            if (ConnectMode)
+            {
+                Db.Close();
+            }
         }
 
         /// <summary>
@@ -380,7 +395,7 @@ namespace AppCommon.Database
         {
             // This method uses Db directly, with no open and no ConnectMode check, so Db must
             // already hold an open connection when it is called. It always begins and ends its own
-            // transaction on that connection.
+            // transaction on that connection. A failure is logged and left in ErrorMessage.
             try
             {
                 // Each distinct MessageChannelId referenced by the day steps counts as in use.
@@ -418,6 +433,7 @@ namespace AppCommon.Database
                     catch (Exception ex)
                     {
                         tun.Transaction.Rollback();
+                        ErrorMessage = ex.Message;
                         CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
 
                     }
@@ -425,6 +441,7 @@ namespace AppCommon.Database
             }
             catch (Exception ex)
             {
+                ErrorMessage = ex.Message;
                 CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
 
             }

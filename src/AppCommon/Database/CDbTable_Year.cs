@@ -77,6 +77,16 @@ namespace AppCommon.Database
         public List<TAB_YEAR> Find(int groupId)
         {
             List<TAB_YEAR> result = new List<TAB_YEAR>();
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                //データベースに接続
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return result;
+                }
+            }
             try
             {
                 using (DataContext con = new DataContext(Db.Conn))
@@ -90,6 +100,10 @@ namespace AppCommon.Database
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
+            if (ConnectMode)
+            {
+                Db.Close(true);
+            }
             return result;
         }
 
@@ -101,6 +115,16 @@ namespace AppCommon.Database
         public TAB_YEAR Find(TAB_YEAR target)
         {
             TAB_YEAR result = new TAB_YEAR();
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                //データベースに接続
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return result;
+                }
+            }
             try
             {
                 using (DataContext con = new DataContext(Db.Conn))
@@ -119,6 +143,10 @@ namespace AppCommon.Database
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
+            if (ConnectMode)
+            {
+                Db.Close(true);
+            }
             return result;
         }
 
@@ -130,6 +158,16 @@ namespace AppCommon.Database
         public bool Exist(TAB_YEAR target)
         {
             bool result = false;
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                //データベースに接続
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return result;
+                }
+            }
             try
             {
                 using (DataContext con = new DataContext(Db.Conn))
@@ -151,6 +189,10 @@ namespace AppCommon.Database
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
+            if (ConnectMode)
+            {
+                Db.Close(true);
+            }
             return result;
         }
 
@@ -162,6 +204,16 @@ namespace AppCommon.Database
         public bool ExistScheduleType(TAB_YEAR target)
         {
             bool result = false;
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                //データベースに接続
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return result;
+                }
+            }
             try
             {
                 using (DataContext con = new DataContext(Db.Conn))
@@ -184,6 +236,10 @@ namespace AppCommon.Database
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
             }
+            if (ConnectMode)
+            {
+                Db.Close(true);
+            }
             return result;
         }
 
@@ -196,6 +252,16 @@ namespace AppCommon.Database
         public List<TAB_YEAR> GetYearsWithUseFlag(List<TAB_YEAR> targetYears, bool isRegistered)
         {
             List<TAB_YEAR> result = null;
+            if (ConnectMode)
+            {
+                Db = new CSqLite();
+                //データベースに接続
+                if (!Db.Open(false, true))
+                {
+                    ErrorMessage = Db.ErrorMessage;
+                    return result;
+                }
+            }
             try
             {
                 using (DataContext con = new DataContext(Db.Conn))
@@ -236,6 +302,10 @@ namespace AppCommon.Database
             catch (Exception ex)
             {
                 CLogFile.Error(GetType().Namespace + "->" + GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
+            }
+            if (ConnectMode)
+            {
+                Db.Close(true);
             }
             return result;
         }

@@ -413,9 +413,13 @@ namespace AppCommon.Logic
 
                 using (CDbTable_Message dbMes = new CDbTable_Message())
                 {
-                    // The result of this update is not checked, so this method returns true even
-                    // if the write fails.
+                    // The update returns nothing; a failure shows in its ErrorMessage.
                     dbMes.UpdateChannelNameAndUseFlag(mesRecords);
+                    if (!string.IsNullOrEmpty(dbMes.ErrorMessage))
+                    {
+                        this.ErrMsg = MethodBase.GetCurrentMethod().Name + "(): WriteDbFailed";
+                        return false;
+                    }
 
                     Debug.WriteLine("ConvertDbWriteMessage()_2");
                 }
@@ -520,8 +524,14 @@ namespace AppCommon.Logic
 
                 foreach (tblDayStep ds in this.listDs)
                 {
-                    // The group is always 1. The result of the insert is not checked.
+                    // The group is always 1. InsertStep returns nothing; a failure shows in its
+                    // ErrorMessage and stops the pass.
                     dbDs.InsertStep(1, ds.fldPatternNo, ds.fldHour, ds.fldMinute, ds.fldMessage);
+                    if (!string.IsNullOrEmpty(dbDs.ErrorMessage))
+                    {
+                        this.ErrMsg = MethodBase.GetCurrentMethod().Name + "(): WriteDbFailed";
+                        return false;
+                    }
                 }
             }
 

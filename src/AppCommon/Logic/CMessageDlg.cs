@@ -166,9 +166,6 @@ namespace AppCommon.Logic
             public LogLevel Lvl;
 
 
-            /// <summary>
-            /// The logMes argument is not stored, so LogMes always starts as an empty string.
-            /// </summary>
             public MESSAGE_INFO(MsgName name, string mes, MessageBoxIcon icon, MessageBoxButtons btn, MessageBoxDefaultButton defaultBtn, int code, string logMes, LogLevel lvl)
             {
                 Name = name;
@@ -177,7 +174,7 @@ namespace AppCommon.Logic
                 Btn = btn;
                 DefaultBtn = defaultBtn;
                 Code = code;
-                LogMes = "";
+                LogMes = logMes;
                 Lvl = lvl;
             }
         }

@@ -191,8 +191,8 @@ namespace AppCommon.SoundLogic
             bool retval = true;
 
             // The file must already contain Template Sentence entries numbered 1 to 12. This
-            // method only overwrites titles and messages and adds pause tags; it never creates the
-            // entries.
+            // method only overwrites titles and messages and replaces their pause tags; it never
+            // creates the entries.
             try
             {
                 // This replaces any document held from an earlier call. Only the loaded file is
@@ -206,14 +206,17 @@ namespace AppCommon.SoundLogic
                 var TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 1).First();
                 TemplateXml.Attribute(atrTitle).Value = Title1;
                 TemplateXml.Element(elmMessage).Value = Template1;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 2).First();
                 TemplateXml.Attribute(atrTitle).Value = Title2;
                 TemplateXml.Element(elmMessage).Value = Template2;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 3).First();
                 TemplateXml.Attribute(atrTitle).Value = Title3;
                 TemplateXml.Element(elmMessage).Value = Template3;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 // The pause marker is a separate VTMLTag child of the Sentence, not markup inside
                 // the message text. insertIndex and endIndex are both 40, so the marker is a
@@ -226,13 +229,14 @@ namespace AppCommon.SoundLogic
                                                      new XAttribute(atrValue, TemplatePauseTime),
                                                      new XAttribute(atrEndIndex, 40),
                                                      new XAttribute(atrPauseType, CTagListElement.PauseTypeList.SHORT));
-                // Add appends a new child and never replaces an existing VTMLTag. Running the
-                // method twice on the same file leaves two pause markers on this sentence.
+                // The old VTMLTag children index into the replaced text and were removed above, so
+                // this pause is the sentence's only marker, however often the file is reset.
                 TemplateXml.Add(pause);
 
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 4).First();
                 TemplateXml.Attribute(atrTitle).Value = Title4;
                 TemplateXml.Element(elmMessage).Value = Template4;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 // Template4 has the same first sentence as Template3, so the pause goes at the
                 // same index, 40.
@@ -247,6 +251,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 5).First();
                 TemplateXml.Attribute(atrTitle).Value = Title5;
                 TemplateXml.Element(elmMessage).Value = Template5;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 // Templates 5 to 10 share a longer first sentence, so their pause index is 42 and
                 // not 40. Changing any of those texts means checking this index.
@@ -261,6 +266,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 6).First();
                 TemplateXml.Attribute(atrTitle).Value = Title6;
                 TemplateXml.Element(elmMessage).Value = Template6;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 pause = new XElement(elmVtmlTag, new XAttribute(atrTag, CTagListElement.VTML_TagSet.VTML_PAUSE),
                                                  new XAttribute(atrType, CTagListElement.VTML_TagType.INSERT),
@@ -273,6 +279,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 7).First();
                 TemplateXml.Attribute(atrTitle).Value = Title7;
                 TemplateXml.Element(elmMessage).Value = Template7;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 pause = new XElement(elmVtmlTag, new XAttribute(atrTag, CTagListElement.VTML_TagSet.VTML_PAUSE),
                                                  new XAttribute(atrType, CTagListElement.VTML_TagType.INSERT),
@@ -285,6 +292,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 8).First();
                 TemplateXml.Attribute(atrTitle).Value = Title8;
                 TemplateXml.Element(elmMessage).Value = Template8;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 pause = new XElement(elmVtmlTag, new XAttribute(atrTag, CTagListElement.VTML_TagSet.VTML_PAUSE),
                                                  new XAttribute(atrType, CTagListElement.VTML_TagType.INSERT),
@@ -297,6 +305,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 9).First();
                 TemplateXml.Attribute(atrTitle).Value = Title9;
                 TemplateXml.Element(elmMessage).Value = Template9;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 pause = new XElement(elmVtmlTag, new XAttribute(atrTag, CTagListElement.VTML_TagSet.VTML_PAUSE),
                                                  new XAttribute(atrType, CTagListElement.VTML_TagType.INSERT),
@@ -309,6 +318,7 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 10).First();
                 TemplateXml.Attribute(atrTitle).Value = Title10;
                 TemplateXml.Element(elmMessage).Value = Template10;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 pause = new XElement(elmVtmlTag, new XAttribute(atrTag, CTagListElement.VTML_TagSet.VTML_PAUSE),
                                                  new XAttribute(atrType, CTagListElement.VTML_TagType.INSERT),
@@ -323,10 +333,12 @@ namespace AppCommon.SoundLogic
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 11).First();
                 TemplateXml.Attribute(atrTitle).Value = Title11;
                 TemplateXml.Element(elmMessage).Value = Template11;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 TemplateXml = Xdoc.Descendants(elmTemplate).Elements(elmSentence).Where(x => x.Attribute(atrNumber).Value.ToInt() == 12).First();
                 TemplateXml.Attribute(atrTitle).Value = Title12;
                 TemplateXml.Element(elmMessage).Value = Template12;
+                TemplateXml.Elements(elmVtmlTag).Remove();
 
                 // The file is written back only after all twelve entries have been updated. If any
                 // earlier step throws, the file on disk stays as it was.

@@ -318,15 +318,16 @@ namespace AppCommon.SoundLogic
                             format.SoundDataLength = chunkSize;
                             format.HeaderLength = (int)stRead.Position;
                             // The sound body is skipped so any chunks after the data chunk are
-                            // still scanned.
-                            stRead.Seek(chunkSize, SeekOrigin.Current);
-                            chunkPosition += chunkSize;
+                            // still scanned; an odd-sized body is followed by a pad byte.
+                            stRead.Seek(chunkSize + chunkSize % 2, SeekOrigin.Current);
+                            chunkPosition += chunkSize + chunkSize % 2;
                             break;
 
                         default:
-                            // Unknown chunks are skipped whole by their declared size.
-                            stRead.Seek(chunkSize, SeekOrigin.Current);
-                            chunkPosition += chunkSize;
+                            // Unknown chunks are skipped whole by their declared size, plus the
+                            // pad byte that follows an odd-sized body.
+                            stRead.Seek(chunkSize + chunkSize % 2, SeekOrigin.Current);
+                            chunkPosition += chunkSize + chunkSize % 2;
                             break;
                     }
                 }

@@ -335,10 +335,11 @@ namespace AppCommon.SoundLogic
             Frequency fs = FormatFlagToFs(ff);
             BitPerSample bps = FormatFlagToBPS(ff);
             FormatId id = FormatFlagToFormatId(ff);
-            // Divides the byte count by channels, bytes per sample and kilohertz, which gives
-            // milliseconds. For 32000 bytes of mono 16-bit 16 kHz audio that is 32000 / 1 / 2 / 16
-            // = 1000. A NON format flag makes a divisor zero and throws DivideByZeroException.
-            UInt32 NonCompressedDataSize = dataSize / (ushort)ch_num / ((uint)bps / CWaveHeader.BIT_PER_BYTE) / ((UInt32)fs / 1000);
+            // Divides the byte count, in thousandths, by channels, bytes per sample and hertz, which
+            // gives milliseconds. For 32000 bytes of mono 16-bit 16 kHz audio that is
+            // 32000 * 1000 / 1 / 2 / 16000 = 1000, and 22050 Hz is not cut to 22 kHz. A NON format
+            // flag makes a divisor zero and throws DivideByZeroException.
+            UInt32 NonCompressedDataSize = (UInt32)((UInt64)dataSize * 1000 / (ushort)ch_num / ((uint)bps / CWaveHeader.BIT_PER_BYTE) / (UInt32)fs);
 
             PrivateFileHeader = new PRIVATE_FILE_HEADER_AT4000N(dataSize, NonCompressedDataSize, ff, channelType, ch, hf);
             // The WAVE header's data size is the same byte count given to the private header.
