@@ -74,12 +74,12 @@ namespace AT_4000N_DC
 				{
 					// Each slice keeps bytes with index in [start, end): product code 0x00-0x07,
 					// type code 0x08-0x0B, version 0x0C-0x0E.
-					byte[] producut_cd = header.Where((elm, index) => (index >= 0 && index < PRODUCT_CODE_SIZE)).ToArray();
+					byte[] product_cd = header.Where((elm, index) => (index >= 0 && index < PRODUCT_CODE_SIZE)).ToArray();
 					byte[] type_cd = header.Where((elm, index) => (index >= TYPE_CODE_OFFSET && index < VERSION_OFFSET)).ToArray();
 					byte[] version = header.Where((elm, index) => (index >= VERSION_OFFSET && index < FREE_OFFSET)).ToArray();
 					
 					// プロダクトコードチェック
-					ret = producut_cd.SequenceEqual(PRODUCT_CODE);
+					ret = product_cd.SequenceEqual(PRODUCT_CODE);
 					// The product code is checked before the type code, and the first mismatch
 					// returns with its own message naming which field failed.
 					if (!ret)

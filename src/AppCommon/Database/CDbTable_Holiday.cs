@@ -422,13 +422,13 @@ namespace AppCommon.Database
         /// <summary>
         /// Convenience overload for callers that do not need the ref flag.
         /// </summary>
-        public bool WritHolidayTbl(List<TAB_HOLIDAY> tabHoliday, bool TempConnect = false)
+        public bool WriteHolidayTbl(List<TAB_HOLIDAY> tabHoliday, bool TempConnect = false)
         {
-            bool wallright = true;
-            return WritHolidayTbl(tabHoliday, ref wallright, TempConnect);
+            bool update = true;
+            return WriteHolidayTbl(tabHoliday, ref update, TempConnect);
         }
 
-        public bool WritHolidayTbl(List<TAB_HOLIDAY> tabHoliday, ref bool update, bool TempConnect = false)
+        public bool WriteHolidayTbl(List<TAB_HOLIDAY> tabHoliday, ref bool update, bool TempConnect = false)
         {
             bool result = true;
 
@@ -556,7 +556,7 @@ namespace AppCommon.Database
                     {
                         // Only categories 1 and 2 are removed; rows of any other category stay.
                         // Rows are loaded and deleted one entity at a time, unlike the single raw
-                        // DELETE in WritHolidayTbl.
+                        // DELETE in WriteHolidayTbl.
                         var list = context.GetTable<TAB_HOLIDAY>()
                             .Where(x => x.Category == 1 || x.Category == 2)
                             .ToList();

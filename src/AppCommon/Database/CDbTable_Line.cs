@@ -89,11 +89,11 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     // Rows come back ordered by LineId. An empty table gives an empty list, not
                     // null.
-                    tab = tun.GetTable<TAB_LINE>().OrderBy(x => x.LineId).ToList();
+                    tab = context.GetTable<TAB_LINE>().OrderBy(x => x.LineId).ToList();
                 }
             }
             catch(Exception ex) 
@@ -139,11 +139,11 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     // LineId is the filter key, so at most the rows with that id are returned. No
                     // match gives an empty list with a true result.
-                    tab = tun.GetTable<TAB_LINE>().Where(x => x.LineId == LineId).OrderBy(y => y.LineId).ToList();
+                    tab = context.GetTable<TAB_LINE>().Where(x => x.LineId == LineId).OrderBy(y => y.LineId).ToList();
                 }
             }
             catch (Exception ex)
@@ -204,12 +204,12 @@ namespace AppCommon.Database
             {
                 // The DataContext wraps the existing connection. Disposing it at the end of the
                 // using block does not close Db.Conn; closing happens further down.
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     if(ConnectMode)
                     {
                         // トランザクション
-                        tun.Transaction = Db.Conn.BeginTransaction();
+                        context.Transaction = Db.Conn.BeginTransaction();
                     }
 
                     // The inner catch rolls back the owned transaction. The outer catch handles
@@ -221,28 +221,28 @@ namespace AppCommon.Database
                         {
                             // Existing rows with the same LineId are removed before insertion, so
                             // a write acts as a replace keyed on LineId.
-                            var table = tun.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId).ToList();
+                            var table = context.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId).ToList();
                             if (table.Any())
                             {
-                                var query = tun.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId);
-                                tun.GetTable<TAB_LINE>().DeleteAllOnSubmit(query.ToList());
+                                var query = context.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId);
+                                context.GetTable<TAB_LINE>().DeleteAllOnSubmit(query.ToList());
                                 update = true;
                             }
-                            tun.GetTable<TAB_LINE>().InsertAllOnSubmit(tab);
+                            context.GetTable<TAB_LINE>().InsertAllOnSubmit(tab);
                         }
                         // All deletes and inserts are sent in one SubmitChanges, so in owning mode
                         // they commit or roll back together.
-                        tun.SubmitChanges();
+                        context.SubmitChanges();
                         if(ConnectMode)
                         {
-                           tun.Transaction.Commit();
+                           context.Transaction.Commit();
                         }
                     }
                     catch (Exception ex)
                     {
                         if(ConnectMode)
                         {
-                            tun.Transaction.Rollback();
+                            context.Transaction.Rollback();
                         }
                         this.ErrorMessage = ex.Message;
                         ret = false;
@@ -290,12 +290,12 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     if(ConnectMode)
                     {
                         // トランザクション
-                        tun.Transaction = Db.Conn.BeginTransaction();
+                        context.Transaction = Db.Conn.BeginTransaction();
                     }
 
                     try
@@ -303,23 +303,23 @@ namespace AppCommon.Database
                         // 削除
                         foreach (var li in tab.OrderBy(x => x.LineId))
                         {
-                            var query = tun.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId);
-                            tun.GetTable<TAB_LINE>().DeleteAllOnSubmit(query.ToList());
+                            var query = context.GetTable<TAB_LINE>().Where(x => x.LineId == li.LineId);
+                            context.GetTable<TAB_LINE>().DeleteAllOnSubmit(query.ToList());
                             // Changes are submitted once per id, but in owning mode they sit
                             // inside one transaction, so a later failure still rolls back earlier
                             // deletes.
-                            tun.SubmitChanges();
+                            context.SubmitChanges();
                         }
                         if(ConnectMode)
                         {
-                            tun.Transaction.Commit();
+                            context.Transaction.Commit();
                         }
                     }
                     catch (Exception ex)
                     {
                         if(ConnectMode)
                         {
-                            tun.Transaction.Rollback();
+                            context.Transaction.Rollback();
                         }
                         this.ErrorMessage = ex.Message;
                         ret = false;

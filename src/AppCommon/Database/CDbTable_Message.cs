@@ -106,18 +106,18 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     // Values of 0 or below mean "all rows". Only positive numbers filter on
                     // MessageNum.
                     if(messageNum > 0)
                     {
-                        tabMsg = tun.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == messageNum).ToList();
+                        tabMsg = context.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == messageNum).ToList();
                     }
                     else
                     {
                         // メッセージテーブルから全部取得する
-                        tabMsg = tun.GetTable<TAB_MESSAGE>().ToList();
+                        tabMsg = context.GetTable<TAB_MESSAGE>().ToList();
                     }
                 }
             }
@@ -173,12 +173,12 @@ namespace AppCommon.Database
             try
             {
                 // デバッグ用
-                DataContext tun = new DataContext(Db.Conn);
+                DataContext context = new DataContext(Db.Conn);
                 // The generated SQL is written to the console each time this runs.
-                tun.Log = Console.Out;
+                context.Log = Console.Out;
                 // start_id - 1 < MessageNum is the integer form of MessageNum >= start_id, so the
                 // range includes start_id.
-                messageTbl = tun.GetTable<TAB_MESSAGE>().Where(x => start_id - 1 < x.MessageNum && x.MessageNum < start_id + channel_num).ToList();
+                messageTbl = context.GetTable<TAB_MESSAGE>().Where(x => start_id - 1 < x.MessageNum && x.MessageNum < start_id + channel_num).ToList();
             }
             catch (Exception ex)
             {
@@ -236,12 +236,12 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     if(ConnectMode)
                     {
                         // トランザクション開始
-                        tun.Transaction = Db.Conn.BeginTransaction();
+                        context.Transaction = Db.Conn.BeginTransaction();
                     }
 
                     try
@@ -250,25 +250,25 @@ namespace AppCommon.Database
                         {
                             // Each message replaces any stored rows with the same MessageNum, so
                             // writing acts as an upsert keyed on MessageNum.
-                            var table = tun.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == li.MessageNum).ToList();
+                            var table = context.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == li.MessageNum).ToList();
                             if (table.Any())
                             {
                                 update = true;
-                                var query = tun.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == li.MessageNum);
-                                tun.GetTable<TAB_MESSAGE>().DeleteAllOnSubmit(query.ToList());
+                                var query = context.GetTable<TAB_MESSAGE>().Where(x => x.MessageNum == li.MessageNum);
+                                context.GetTable<TAB_MESSAGE>().DeleteAllOnSubmit(query.ToList());
                             }
                             // Each entity is inserted once, after any old rows with its key have
                             // been queued for deletion.
-                            tun.GetTable<TAB_MESSAGE>().InsertOnSubmit(li);
+                            context.GetTable<TAB_MESSAGE>().InsertOnSubmit(li);
                         }
 
                         // One SubmitChanges for the whole list, so in owning mode all replacements
                         // commit or roll back as a unit.
-                        tun.SubmitChanges();
+                        context.SubmitChanges();
                         if(ConnectMode)
                         {
                             // コミット
-                            tun.Transaction.Commit();
+                            context.Transaction.Commit();
                         }
                     }
                     catch (Exception ex)
@@ -276,7 +276,7 @@ namespace AppCommon.Database
                         if(ConnectMode)
                         {
                            // ロールバック
-                            tun.Transaction.Rollback();
+                            context.Transaction.Rollback();
                         }
                         this.ErrorMessage = ex.Message;
                         ret = false;
@@ -320,12 +320,12 @@ namespace AppCommon.Database
 
             try
             {
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
                     if (ConnectMode)
                     {
                         // トランザクション開始
-                        tun.Transaction = Db.Conn.BeginTransaction();
+                        context.Transaction = Db.Conn.BeginTransaction();
                     }
 
                     try
@@ -335,7 +335,7 @@ namespace AppCommon.Database
                             // Matching is by ChannelNum, not MessageNum, so one entry can update
                             // several rows. With duplicate ChannelNums in msgList, the later entry
                             // wins.
-                            tun.GetTable<TAB_MESSAGE>()
+                            context.GetTable<TAB_MESSAGE>()
                             .Where(row => row.ChannelNum == data.ChannelNum)
                             .ToList()
                             .ForEach(row =>
@@ -355,11 +355,11 @@ namespace AppCommon.Database
                         }
                         // Changes come from tracked entities modified in the ForEach. Only rows
                         // whose values changed are written.
-                        tun.SubmitChanges();
+                        context.SubmitChanges();
                         if (ConnectMode)
                         {
                             // コミット
-                            tun.Transaction.Commit();
+                            context.Transaction.Commit();
                         }
                     }
                     catch (Exception ex)
@@ -367,7 +367,7 @@ namespace AppCommon.Database
                         if (ConnectMode)
                         {
                             // ロールバック
-                            tun.Transaction.Rollback();
+                            context.Transaction.Rollback();
                         }
                         ErrorMessage = ex.Message;
                         CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
@@ -401,14 +401,14 @@ namespace AppCommon.Database
                 // Each distinct MessageChannelId referenced by the day steps counts as in use.
                 var query = dayStep.Select(x => x.MessageChannelId).Distinct();
 
-                using (var tun = new DataContext(Db.Conn))
+                using (var context = new DataContext(Db.Conn))
                 {
-                    tun.Transaction = Db.Conn.BeginTransaction();
+                    context.Transaction = Db.Conn.BeginTransaction();
                     try
                     {
                         // Every message row is rewritten, so a message no step refers to is set
                         // back to 0. An empty dayStep list clears all flags.
-                        foreach (var message in tun.GetTable<TAB_MESSAGE>().OrderBy(x => x.MessageNum).ToList())
+                        foreach (var message in context.GetTable<TAB_MESSAGE>().OrderBy(x => x.MessageNum).ToList())
                         {
                             // Channel ids are mapped to message numbers through GetMessageId with
                             // the current ActMode, so the same steps can flag different messages
@@ -426,13 +426,13 @@ namespace AppCommon.Database
                             }
                         }
                         // The SQL for this update is written to the console.
-                        tun.Log = Console.Out;
-                        tun.SubmitChanges();
-                        tun.Transaction.Commit();
+                        context.Log = Console.Out;
+                        context.SubmitChanges();
+                        context.Transaction.Commit();
                     }
                     catch (Exception ex)
                     {
-                        tun.Transaction.Rollback();
+                        context.Transaction.Rollback();
                         ErrorMessage = ex.Message;
                         CLogFile.Error(this.GetType().Namespace + "->" + this.GetType().Name + "->" + MethodBase.GetCurrentMethod().Name + "():" + ex.Message);
 

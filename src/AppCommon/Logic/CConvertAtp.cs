@@ -127,59 +127,59 @@ namespace AppCommon.Logic
         {
             bool ret = true;
 
-            using (CAccessLogic mbdbCtrl = new CAccessLogic())
+            using (CAccessLogic mdbCtrl = new CAccessLogic())
             {
                 try
                 {
-                    ret = mbdbCtrl.Open();
+                    ret = mdbCtrl.Open();
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbBase(ref this.listBase);
+                    ret = mdbCtrl.ReadMdbBase(ref this.listBase);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbCardWrite(ref this.listCw);
+                    ret = mdbCtrl.ReadMdbCardWrite(ref this.listCw);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbDayPattern(ref this.listDp);
+                    ret = mdbCtrl.ReadMdbDayPattern(ref this.listDp);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbDayStep(ref this.listDs);
+                    ret = mdbCtrl.ReadMdbDayStep(ref this.listDs);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbMessage(ref this.listMessage);
+                    ret = mdbCtrl.ReadMdbMessage(ref this.listMessage);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbSetting(ref this.listSetting);
+                    ret = mdbCtrl.ReadMdbSetting(ref this.listSetting);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbSyukujitu(ref this.listSyukujitu);
+                    ret = mdbCtrl.ReadMdbSyukujitu(ref this.listSyukujitu);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbYear(ref this.listYear);
+                    ret = mdbCtrl.ReadMdbYear(ref this.listYear);
                     if (!ret)
                     {
                         return ret;
@@ -197,9 +197,9 @@ namespace AppCommon.Logic
                     // any exception message.
                     if (!ret)
                     {
-                        this.ErrMsg += mbdbCtrl.ErrMessage;
+                        this.ErrMsg += mdbCtrl.ErrMessage;
                     }
-                    mbdbCtrl.Close();
+                    mdbCtrl.Close();
                 }
             }
 
@@ -213,47 +213,47 @@ namespace AppCommon.Logic
         {
             bool ret = true;
 
-            using (CAccessLogic mbdbCtrl = new CAccessLogic())
+            using (CAccessLogic mdbCtrl = new CAccessLogic())
             {
                 try
                 {
-                    ret = mbdbCtrl.Open();
+                    ret = mdbCtrl.Open();
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbDayPattern(ref this.listDp);
+                    ret = mdbCtrl.ReadMdbDayPattern(ref this.listDp);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbDayStep(ref this.listDs);
+                    ret = mdbCtrl.ReadMdbDayStep(ref this.listDs);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbMessage(ref this.listMessage);
+                    ret = mdbCtrl.ReadMdbMessage(ref this.listMessage);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbSetting(ref this.listSetting);
+                    ret = mdbCtrl.ReadMdbSetting(ref this.listSetting);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbSyukujitu(ref this.listSyukujitu);
+                    ret = mdbCtrl.ReadMdbSyukujitu(ref this.listSyukujitu);
                     if (!ret)
                     {
                         return ret;
                     }
 
-                    ret = mbdbCtrl.ReadMdbYear(ref this.listYear);
+                    ret = mdbCtrl.ReadMdbYear(ref this.listYear);
                     if (!ret)
                     {
                         return ret;
@@ -269,9 +269,9 @@ namespace AppCommon.Logic
                 {
                     if (!ret)
                     {
-                        this.ErrMsg += mbdbCtrl.ErrMessage;
+                        this.ErrMsg += mdbCtrl.ErrMessage;
                     }
-                    mbdbCtrl.Close();
+                    mdbCtrl.Close();
                 }
             }
             return ret;
@@ -978,7 +978,7 @@ namespace AppCommon.Logic
                                 {
                                     // A result of 0 or more means the date is today or in the
                                     // future. Past dates do not make a pattern count as in use.
-                                    if (this.DatetTimeCompareToday(listYearWhereArray[i].fldYear, listYearWhereArray[i].fldMonth, listYearWhereArray[i].fldDay) >= 0)
+                                    if (this.DateTimeCompareToday(listYearWhereArray[i].fldYear, listYearWhereArray[i].fldMonth, listYearWhereArray[i].fldDay) >= 0)
                                     {
                                         checkFlg = true;
                                         break;
@@ -1173,7 +1173,7 @@ namespace AppCommon.Logic
                 {
                     // Schedule entries dated before today are dropped. A date the parser cannot
                     // read falls back to today and is therefore kept.
-                    if (this.DatetTimeCompareToday(year.fldYear, year.fldMonth, year.fldDay) >= 0)
+                    if (this.DateTimeCompareToday(year.fldYear, year.fldMonth, year.fldDay) >= 0)
                     {
                         TAB_YEAR tempData = new TAB_YEAR();
                     
@@ -1371,14 +1371,14 @@ namespace AppCommon.Logic
         /// <param name="month"></param>
         /// <param name="day"></param>
         /// <returns></returns>
-        private int DatetTimeCompareToday(int year, int month, int day)
+        private int DateTimeCompareToday(int year, int month, int day)
         {
             DateTime dtToday = DateTime.Today;
             // The date is built as year/month/day text. If it cannot be parsed, the value falls
             // back to today, so the comparison gives 0.
             DateTime dtDay = Function.ParseDateTime(string.Format("{0}/{1}/{2}", year, month, day), dtToday);
 
-            return this.DatatTimeCompare(dtDay, dtToday);
+            return this.DateTimeCompare(dtDay, dtToday);
         }
 
         /// <summary>
@@ -1387,7 +1387,7 @@ namespace AppCommon.Logic
         /// <param name="srcDay">比較元日付</param>
         /// <param name="dstDay">比較先日付</param>
         /// <returns>経過日数</returns>
-        private int DatatTimeCompare(DateTime srcDay, DateTime dstDay)
+        private int DateTimeCompare(DateTime srcDay, DateTime dstDay)
         {
             // Only the sign of the result matters: negative means before, zero means the same
             // moment, positive means after. It is not a count of days.

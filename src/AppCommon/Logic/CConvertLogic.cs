@@ -447,7 +447,7 @@ namespace AppCommon.Logic
                 return AT_4000N_DC.Result.Fail;
             }
 
-            if (!ConvertSenceFile(ref errMsg))
+            if (!ConvertSentenceFile(ref errMsg))
             {
                 return AT_4000N_DC.Result.Fail;
             }
@@ -520,7 +520,7 @@ namespace AppCommon.Logic
         /// </summary>
         /// <param name="errMsg">에러 메세지 출력용 변수</param>
         /// <returns>성공유무</returns>
-        private bool ConvertSenceFile(ref ErrMessage errMsg)
+        private bool ConvertSentenceFile(ref ErrMessage errMsg)
         {
             bool result = true;
             try

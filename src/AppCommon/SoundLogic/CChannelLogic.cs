@@ -120,12 +120,12 @@ namespace AppCommon.SoundLogic
         {
             try
             {
-                string dircectry = CDefines.SoundDirectory;
+                string directory = CDefines.SoundDirectory;
                 string filename = this.MesTbl.Where(x => x.MessageNum == msgNum).Select(x => x.WaveFile).First();
                 // The path is joined with a single backslash. For example, a directory of "C:\Snd"
                 // and a file of "a.wav" give "C:\Snd\a.wav". A directory that already ends in a
                 // backslash produces a doubled one.
-                string path = string.Format("{0}\\{1}", dircectry, filename);
+                string path = string.Format("{0}\\{1}", directory, filename);
                 return path;
             }
             catch (System.Exception ex)

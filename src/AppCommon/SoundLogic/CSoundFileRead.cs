@@ -158,10 +158,10 @@ namespace AppCommon.SoundLogic
                 // The RIFF size counts the bytes after the size field, starting with the WAVE
                 // identifier. chunkPosition counts the same span, so the loop ends once all chunks
                 // are consumed. For a plain PCM file this is 36 plus the data length.
-                uint riffCahunkSize;
+                uint riffChunkSize;
                 if (stRead.Read(sizeRead, 0, 4) == 4)
                 {
-                    riffCahunkSize = BitConverter.ToUInt32(sizeRead, 0);
+                    riffChunkSize = BitConverter.ToUInt32(sizeRead, 0);
                 }
                 else
                 {
@@ -171,7 +171,7 @@ namespace AppCommon.SoundLogic
                 // waveチェック
                 uint chunkPosition = 0;
                 // The four WAVE bytes are counted so chunkPosition measures the same span as
-                // riffCahunkSize.
+                // riffChunkSize.
                 chunkPosition += (uint)stRead.Read(byteRead, 0, 4);
                 if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.STRING_WAVE)
                 {
@@ -179,7 +179,7 @@ namespace AppCommon.SoundLogic
                 }
 
                 // チャンクを順番に読み,
-                while (chunkPosition < riffCahunkSize)
+                while (chunkPosition < riffChunkSize)
                 {
                     // ------------------
                     // チャンク読み込み

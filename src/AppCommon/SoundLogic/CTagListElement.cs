@@ -261,12 +261,12 @@ namespace AppCommon.SoundLogic
             /// <summary>
             /// より弱い
             /// </summary>
-            public const int Weeker = 4;
+            public const int Weaker = 4;
 
             /// <summary>
             /// もっとも弱い
             /// </summary>
-            public const int Weekest = 3;
+            public const int Weakest = 3;
         }
     }
 }
