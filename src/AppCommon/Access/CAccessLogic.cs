@@ -646,8 +646,8 @@ namespace AppCommon.Access
                 {
                     // Month 13 and day 36 are not calendar dates, and after the month sort in
                     // ReadMdbSyukujitu these rows come after all real months.
-                    column.fldMonth = 13;
-                    column.fldDay = 36;
+                    column.fldMonth = Const.MONTH_NATIONAL_HOLIDAY;
+                    column.fldDay = Const.DAY_NATIONAL_HOLIDAY;
                 }
 
             }

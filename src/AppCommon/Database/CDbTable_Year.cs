@@ -323,19 +323,19 @@ namespace AppCommon.Database
                 // wins. Each level only runs while nothing has been found yet and the target's own
                 // priority is above that level. For example, a target of priority 4 skips the
                 // priority 5 check and starts at priority 4.
-                if (updateTarget.Priority >= 6)
+                if (updateTarget.Priority >= (int)Priority.SPECIFIC_DATE_ONE_DAY)
                     result = table.Where(
                         x => x.GroupId == updateTarget.GroupId
-                        && x.Priority == 5
+                        && x.Priority == (int)Priority.SPECIFIC_DATE_YEARLY
                         && 0 == x.Year
                         && updateTarget.Month == x.Month
                         && updateTarget.Day == x.Day
                         && 0 == x.WeekNum
                         && 0 == x.Week).ToList().FirstOrDefault();
-                if (result == null && updateTarget.Priority >= 5)
+                if (result == null && updateTarget.Priority >= (int)Priority.SPECIFIC_DATE_YEARLY)
                     result = table.Where(
                         x => x.GroupId == updateTarget.GroupId
-                        && x.Priority == 4
+                        && x.Priority == (int)Priority.SPECIFIC_DATE_MONTHLY
                         && 0 == x.Year
                         && 0 == x.Month
                         && updateTarget.Day == x.Day
@@ -343,10 +343,10 @@ namespace AppCommon.Database
                         && 0 == x.Week).ToList().FirstOrDefault();
                 // The priority 3 rule matches on zeroed date fields only, so it applies to any
                 // day. It is consulted only when the calendar day is flagged as a holiday.
-                if (result == null && updateTarget.Priority >= 4 && updateTarget.HolidayFlag == 1)
+                if (result == null && updateTarget.Priority >= (int)Priority.SPECIFIC_DATE_MONTHLY && updateTarget.HolidayFlag == 1)
                     result = table.Where(
                         x => x.GroupId == updateTarget.GroupId
-                        && x.Priority == 3
+                        && x.Priority == (int)Priority.HOLIDAY
                         && 0 == x.Year
                         && 0 == x.Month
                         && 0 == x.Day
@@ -354,19 +354,19 @@ namespace AppCommon.Database
                         && 0 == x.Week).ToList().FirstOrDefault();
                 // The priority 2 rule matches a weekday in a given week of the month. The priority
                 // 1 rule below matches the weekday alone.
-                if (result == null && updateTarget.Priority >= 3)
+                if (result == null && updateTarget.Priority >= (int)Priority.HOLIDAY)
                     result = table.Where(
                         x => x.GroupId == updateTarget.GroupId
-                        && x.Priority == 2
+                        && x.Priority == (int)Priority.SCHEDULE_MONTHLY
                         && 0 == x.Year
                         && 0 == x.Month
                         && 0 == x.Day
                         && updateTarget.WeekNum == x.WeekNum
                         && updateTarget.Week == x.Week).ToList().FirstOrDefault();
-                if (result == null && updateTarget.Priority >= 2)
+                if (result == null && updateTarget.Priority >= (int)Priority.SCHEDULE_MONTHLY)
                     result = table.Where(
                         x => x.GroupId == updateTarget.GroupId
-                        && x.Priority == 1
+                        && x.Priority == (int)Priority.SCHEDULE_WEEKLY
                         && 0 == x.Year
                         && 0 == x.Month
                         && 0 == x.Day

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using AppCommon.Access;
 using AppCommon.Database;
+using AppCommon.SoundLogic;
 using Common.Base;
 using Common.Database;
 using Common.Database.Entities;
@@ -814,11 +815,11 @@ namespace AppCommon.Logic
                     {
                         wMes.ChannelName = string.Empty;
                     }
-                    else if (mes.fldComment.Length > 10)
+                    else if (mes.fldComment.Length > CDefines.MessageNameLength)
                     {
                         // Comments longer than 10 characters are cut to their first 10. For
                         // example, a 14-character comment keeps characters 0 to 9.
-                        wMes.ChannelName = mes.fldComment.Substring(0, 10);
+                        wMes.ChannelName = mes.fldComment.Substring(0, CDefines.MessageNameLength);
                     }
                     else
                     {
@@ -939,18 +940,18 @@ namespace AppCommon.Logic
                     switch (dp.fldNo)
                     {
                         //曜日
-                        case 1:
-                        case 2:
-                        case 3:
-                        case 4:
-                        case 5:
-                        case 6:
-                        case 7:
+                        case PATTERN_NO_SUNDAY:
+                        case PATTERN_NO_MONDAY:
+                        case PATTERN_NO_TUESDAY:
+                        case PATTERN_NO_WEDNESDAY:
+                        case PATTERN_NO_THURSDAY:
+                        case PATTERN_NO_FRIDAY:
+                        case PATTERN_NO_SATURDAY:
                             wDPat.UseFlag = 1;
                             break;
 
                         //祝日
-                        case 8:
+                        case PATTERN_NO_HOLIDAY:
                             //バックアップフラグONの場合
                             if (this.listSyukujitu.Find(x => x.fldName == "登録保持用").fldSyukujitu == 255)
                             {
@@ -1132,7 +1133,7 @@ namespace AppCommon.Logic
 
                     tempData.GroupId = 1;
                     tempData.ScheduleType = 0;
-                    tempData.Priority = 1;
+                    tempData.Priority = (int)Priority.SCHEDULE_WEEKLY;
                     tempData.Year = 0;
                     tempData.Month = 0;
                     tempData.Day = 0;
@@ -1155,7 +1156,7 @@ namespace AppCommon.Logic
                 
                     tempData.GroupId = 1;
                     tempData.ScheduleType = 1;
-                    tempData.Priority = 3;
+                    tempData.Priority = (int)Priority.HOLIDAY;
                     tempData.Year = 0;
                     tempData.Month = 0;
                     tempData.Day = 0;
@@ -1179,7 +1180,7 @@ namespace AppCommon.Logic
                     
                         tempData.GroupId    = 1;
                         tempData.ScheduleType = 3;
-                        tempData.Priority   = 6;
+                        tempData.Priority   = (int)Priority.SPECIFIC_DATE_ONE_DAY;
                         tempData.Year       = year.fldYear;
                         tempData.Month      = year.fldMonth;
                         tempData.Day        = year.fldDay;

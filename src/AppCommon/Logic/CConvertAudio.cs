@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using AppCommon.Base;
+using AppCommon.Database;
 using AppCommon.SoundLogic;
 using Common.Base;
 using Common.Database.Entities;
@@ -131,7 +132,8 @@ namespace AppCommon.Logic
 
                 // メッセージテーブル更新
                 int recordLength = (int)BitConverter.ToUInt32(header, RECORD_TIME_OFFSET);
-                ChannelLogic.UpdateChannelList(message.MessageNum, recordLength, 0, 1, (int)flag, "");
+                ChannelLogic.UpdateChannelList(message.MessageNum, recordLength, (int)CWaveHeader.ObnovikFlag.NOT_OBNOVIK,
+                    CSqLiteDefine.ExistFlagValue.True, (int)flag, "");
                 if (!ChannelLogic.WriteChannel(message.MessageNum))
                 {
                     ErrMsg.Set(CMessageDlg.MsgName.ConvertFailed, CMessageDlg.MsgSubCode.AUDIO_DB_WRITW_FAIL, method + ChannelLogic.ErrorMessage + target);

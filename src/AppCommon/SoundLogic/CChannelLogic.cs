@@ -201,9 +201,9 @@ namespace AppCommon.SoundLogic
                 // A channel still holding the colour that DeleteChannelList writes on reset is
                 // moved to a different colour once a recording is stored. A colour the user chose
                 // earlier is left unchanged.
-                if(result.ViewColor == 0xffffff)
+                if(result.ViewColor == AppCommon.Database.CSqLiteDefine.DEFAULT_MESSAGE_VIEWCOLOR)
                 {
-                    result.ViewColor = 0xfeffce;
+                    result.ViewColor = CDefines.DefaultColor;
                 }
                 result.ObnovikFlag = obnovik;
                 result.ExistFlag = exist;
@@ -237,7 +237,7 @@ namespace AppCommon.SoundLogic
                 // This is the same colour value that UpdateChannelList checks for. Changing one
                 // without the other stops a re-recorded channel from getting the replacement
                 // colour.
-                result.ViewColor = 0xffffff;
+                result.ViewColor = AppCommon.Database.CSqLiteDefine.DEFAULT_MESSAGE_VIEWCOLOR;
                 result.ObnovikFlag = 0;
                 result.ExistFlag = 0;
                 result.Format = 0;
@@ -337,7 +337,7 @@ namespace AppCommon.SoundLogic
             {
                 case ActionMode.AT_Basic:
                     // Channels 1 to 20 are read in basic mode.
-                    if (!ReadChannel(1, 20))
+                    if (!ReadChannel(CDefines.MessageStartChannelId, CDefines.MessageChannelNum))
                     {
                         return false;
                     }
@@ -376,7 +376,7 @@ namespace AppCommon.SoundLogic
                     // All four reads must succeed, and && stops at the first failure. Rows from
                     // the reads that already succeeded stay in MesTbl, so the table can be partly
                     // loaded when this returns false.
-                    if (!(this.ReadChannel(0) && this.ReadChannel(21) && this.ReadChannel(1, 20) && this.ReadChannel(350)))
+                    if (!(this.ReadChannel(CDefines.StopMessageNum) && this.ReadChannel(CDefines.GreetMessageNum) && this.ReadChannel(CDefines.MessageStartChannelId, CDefines.MessageChannelNum) && this.ReadChannel(CDefines.ExternalSoundMessageNum)))
                     {
                         return false;
                     }
@@ -408,11 +408,11 @@ namespace AppCommon.SoundLogic
                 case ActionMode.AT_Basic:
                     // Channel 0 is read first, as a range of length one, and then channels 1 to 20
                     // are added.
-                    if (!this.ReadChannel(0, 1))
+                    if (!this.ReadChannel(CDefines.StopChannelId, CDefines.StopChannelNum))
                     {
                         return false;
                     }
-                    if (!this.ReadChannel(1, 20))
+                    if (!this.ReadChannel(CDefines.MessageStartChannelId, CDefines.MessageChannelNum))
                     {
                         return false;
                     }

@@ -234,22 +234,22 @@ namespace AppCommon.SoundLogic
                             // サンプリング周波数を判別する
                             switch (BitConverter.ToInt32(byteRead, 0))
                             {
-                                case 8000:
+                                case (int)CWaveHeader.Frequency.F8:
                                     format.Frequency = CWaveHeader.Frequency.F8;
                                     break;
-                                case 16000:
+                                case (int)CWaveHeader.Frequency.F16:
                                     format.Frequency = CWaveHeader.Frequency.F16;
                                     break;
-                                case 22050:
+                                case (int)CWaveHeader.Frequency.F22:
                                     format.Frequency = CWaveHeader.Frequency.F22;
                                     break;
-                                case 32000:
+                                case (int)CWaveHeader.Frequency.F32:
                                     format.Frequency = CWaveHeader.Frequency.F32;
                                     break;
-                                case 44100:
+                                case (int)CWaveHeader.Frequency.F44:
                                     format.Frequency = CWaveHeader.Frequency.F44;
                                     break;
-                                case 48000:
+                                case (int)CWaveHeader.Frequency.F48:
                                     format.Frequency = CWaveHeader.Frequency.F48;
                                     break;
                                 default:
@@ -282,24 +282,24 @@ namespace AppCommon.SoundLogic
                             }
 
                             // ブロック合わせサイズが正しいかチェック
-                            if (avgBytesPerSec != (int)(uint)format.Frequency * (ushort)format.ChannelNum * (ushort)format.BitPerSample / 8)
+                            if (avgBytesPerSec != (int)format.Frequency * (ushort)format.ChannelNum * (ushort)format.BitPerSample / CWaveHeader.BIT_PER_BYTE)
                             {
                                 return false;
                             }
                             // Block align is the bytes per frame, channels × bits / 8, for example
                             // 2 × 16 / 8 = 4.
-                            if (blockAlign != (ushort)format.ChannelNum * (ushort)format.BitPerSample / 8)
+                            if (blockAlign != (ushort)format.ChannelNum * (ushort)format.BitPerSample / CWaveHeader.BIT_PER_BYTE)
                             {
                                 return false;
                             }
 
                             // フォーマットチャンク [16 - 65535]
-                            if (chunkSize != 16)
+                            if (chunkSize != CWaveHeader.FMT_SIZE)
                             {
                                 // A fmt chunk longer than 16 bytes carries extension bytes. They
                                 // are read and discarded so the stream lands on the next chunk.
-                                byte[] extraRead = new byte[chunkSize - 16];
-                                chunkPosition += (uint)stRead.Read(extraRead, 0, (int)(chunkSize - 16));
+                                byte[] extraRead = new byte[chunkSize - CWaveHeader.FMT_SIZE];
+                                chunkPosition += (uint)stRead.Read(extraRead, 0, (int)(chunkSize - CWaveHeader.FMT_SIZE));
 
                             }
                             break;
@@ -381,7 +381,7 @@ namespace AppCommon.SoundLogic
                     return false;
                 }
                 // A second identity check on a fixed four-byte value.
-                if (BitConverter.ToInt32(byteRead, 0) != 1313295951)
+                if (BitConverter.ToInt32(byteRead, 0) != CWaveHeader.STRING_ONGN)
                 {
                     return false;
                 }
@@ -458,7 +458,7 @@ namespace AppCommon.SoundLogic
                     return false;
                 }
                 // The identifier is compared as one little-endian 64-bit value.
-                if (BitConverter.ToUInt64(byteRead, 0) != 22008031708730433UL)
+                if (BitConverter.ToUInt64(byteRead, 0) != CWaveHeader.PRIVATE_PRODUCT_NAME)
                 {
                     return false;
                 }
@@ -531,7 +531,7 @@ namespace AppCommon.SoundLogic
                     {
                         return false;
                     }
-                    if (BitConverter.ToUInt64(byteRead, 0) != 22008031708730433UL)
+                    if (BitConverter.ToUInt64(byteRead, 0) != CWaveHeader.PRIVATE_PRODUCT_NAME)
                     {
                         return false;
                     }
@@ -685,7 +685,7 @@ namespace AppCommon.SoundLogic
                     {
                         return null;
                     }
-                    if (BitConverter.ToUInt64(byteRead, 0) != 22008031708730433UL)
+                    if (BitConverter.ToUInt64(byteRead, 0) != CWaveHeader.PRIVATE_PRODUCT_NAME)
                     {
                         return null;
                     }
@@ -713,7 +713,7 @@ namespace AppCommon.SoundLogic
 
                     // If the file is shorter than 64 + dataSize, count is negative, the array
                     // allocation throws, and the exception is logged and returned as null.
-                    int count = (int)(stRead.Length - 64 - dataSize);
+                    int count = (int)(stRead.Length - CWaveHeader.PRIVATE_FILE_HEADER_SIZE - dataSize);
                     byte[] buffer = new byte[count];
                     // 読込み
                     if (stRead.Read(buffer, 0, count) != count)

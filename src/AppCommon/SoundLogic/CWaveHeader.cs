@@ -287,8 +287,7 @@ namespace AppCommon.SoundLogic
                 Version = GetVersion();
                 DataSize = dataSize;
                 RecordTime = recTime;
-                // The data type and the create flag are fixed values here. The create flag 0x02 is
-                // the same value as CreateFlag.PC_Software.
+                // The data type and the create flag are fixed values here.
                 DataType = 0x0002;
                 FmtFlag = (byte)ff;
                 ChannelType = (byte)channelType;
@@ -296,7 +295,7 @@ namespace AppCommon.SoundLogic
                 ProtectFlag = 0x00;
                 Reserved1 = 0x00;
                 ObnovikFlag = (byte)hf;
-                CreateFlag = 0x02;
+                CreateFlag = (byte)CWaveHeader.CreateFlag.PC_Software;
                 TimeStampDate = GetCommonDate();
                 TimeStampSec = 0x0000;
                 // The array must hold exactly 15 bytes to match SizeConst, or StructureToPtr
@@ -339,7 +338,7 @@ namespace AppCommon.SoundLogic
             // gives milliseconds. For 32000 bytes of mono 16-bit 16 kHz audio that is
             // 32000 * 1000 / 1 / 2 / 16000 = 1000, and 22050 Hz is not cut to 22 kHz. A NON format
             // flag makes a divisor zero and throws DivideByZeroException.
-            UInt32 NonCompressedDataSize = (UInt32)((UInt64)dataSize * 1000 / (ushort)ch_num / ((uint)bps / CWaveHeader.BIT_PER_BYTE) / (UInt32)fs);
+            UInt32 NonCompressedDataSize = (UInt32)((UInt64)dataSize * CDefines.ThousandMilliseconds / (ushort)ch_num / ((uint)bps / CWaveHeader.BIT_PER_BYTE) / (UInt32)fs);
 
             PrivateFileHeader = new PRIVATE_FILE_HEADER_AT4000N(dataSize, NonCompressedDataSize, ff, channelType, ch, hf);
             // The WAVE header's data size is the same byte count given to the private header.

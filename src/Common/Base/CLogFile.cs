@@ -49,18 +49,18 @@ namespace Common.Base
             // Filtering rule: DebugLevel 0 lets only LEVEL0 through, 1 allows up to LEVEL1, and 2
             // allows up to LEVEL2. Any other DebugLevel writes everything. Suppressed calls still
             // report success.
-            if ( (int)AppCommon.Base.LocalData.DebugLevel == 0 &&(int)lvl > 0)
+            if (AppCommon.Base.LocalData.DebugLevel == LogLevel.LEVEL0 && lvl > LogLevel.LEVEL0)
             {
                 //出力しない
                 logWriteSuccess = true;
                 return;
             }
-            else if (AppCommon.Base.LocalData.DebugLevel == LogLevel.LEVEL1 && (int)lvl > 1)
+            else if (AppCommon.Base.LocalData.DebugLevel == LogLevel.LEVEL1 && lvl > LogLevel.LEVEL1)
             {
                 logWriteSuccess = true;
                 return;
             }
-            else if (AppCommon.Base.LocalData.DebugLevel == LogLevel.LEVEL2 && (int)lvl > 2)
+            else if (AppCommon.Base.LocalData.DebugLevel == LogLevel.LEVEL2 && lvl > LogLevel.LEVEL2)
             {
                 logWriteSuccess = true;
                 return;
@@ -195,12 +195,12 @@ namespace Common.Base
         /// <param name="msg"></param>
         public static void Info(string msg)
         {
-            WriteTextLog(LogType.INFO, 256, LogLevel.LEVEL0, msg);
+            WriteTextLog(LogType.INFO, AppCommon.Base.LocalData.LOG_CODE_INFO, LogLevel.LEVEL0, msg);
         }
 
         public static void Warning(string msg)
         {
-            WriteTextLog(LogType.WARNING, 512, LogLevel.LEVEL0, msg);
+            WriteTextLog(LogType.WARNING, AppCommon.Base.LocalData.LOG_CODE_WARNING, LogLevel.LEVEL0, msg);
         }
         /// <summary>
         /// デバッグレベル2（通常運転時の出力設定）
@@ -209,7 +209,7 @@ namespace Common.Base
         /// <param name="msg"></param>
         public static void Error(string msg)
         {
-            WriteTextLog(LogType.CAUTION, 768, LogLevel.LEVEL2, msg);
+            WriteTextLog(LogType.CAUTION, AppCommon.Base.LocalData.LOG_CODE_CAUTION, LogLevel.LEVEL2, msg);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Common.Base
         /// <param name="msg"></param>
         public static void Dev(string msg)
         {
-            WriteTextLog(LogType.DEBUG, 2304, LogLevel.LEVEL3, msg);
+            WriteTextLog(LogType.DEBUG, AppCommon.Base.LocalData.LOG_CODE_DEBUG, LogLevel.LEVEL3, msg);
         }
         public void WriteLog(StEventLog eventLog)
         {
@@ -299,7 +299,7 @@ namespace Common.Base
         {
             // Comma-separated. The message and notes, the free-text fields, are quoted when they
             // hold a comma or a quote, so the columns stay in place.
-            StringBuilder oLogLine = new StringBuilder(256);
+            StringBuilder oLogLine = new StringBuilder(AppCommon.Base.ProgramBase.STRINGBUILDER_INITIAL_BUFFER_SIZE);
 
             oLogLine.AppendFormat("{0},", LogTypeConv(eventLog.Type)); //ログ種別
             oLogLine.AppendFormat("{0},", eventLog.UserName); //ユーザ名
