@@ -71,7 +71,7 @@ namespace AppCommon.Logic
                 // The key names are the lookup keys for both reading and clamping, so they must
                 // match the stored names and the Find calls below exactly, spelling included.
                 // KeyValue starts empty and is filled by ReadSystemSetting.
-                List <Common.Database.Entities.TAB_SETTING> setTbl =
+                List<TAB_SETTING> setTbl =
                 new List<TAB_SETTING>() {
                     new TAB_SETTING() { Section = "Obnovik", KeyName = "Speed"       , KeyValue = String.Empty},
                     new TAB_SETTING() { Section = "Obnovik", KeyName = "Volume"      , KeyValue = String.Empty },

@@ -965,8 +965,7 @@ namespace AppCommon.Logic
 
                         default:
                         //----- 20210827 「切断信号（CPC信号）の検出時間」追加対応 -----
-                            IEnumerable<tblYear> listYearWhere = listYear.Where(data => data.fldPattern == dp.fldNo);
-                            tblYear[] listYearWhereArray = listYearWhere != null ? listYearWhere.ToArray() : null;
+                            tblYear[] listYearWhereArray = listYear.Where(data => data.fldPattern == dp.fldNo).ToArray();
 
                             // Only an empty match skips the loop, so a pattern with no yearly
                             // dates ends up with UseFlag 0.

@@ -216,7 +216,6 @@ namespace AppCommon.Logic
                 errMsg.Set(CMessageDlg.MsgName.ConvertFailed, CMessageDlg.MsgSubCode.ATP_COPY_EXCEPT_TEMP, MethodBase.GetCurrentMethod().Name + "() -> Reason: " + ex.Message);
 
                 CLogFile.Error(MethodBase.GetCurrentMethod().Name + "(): " + ex.Message);
-                result = false;
             }
 
             return result;

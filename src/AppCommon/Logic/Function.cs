@@ -66,7 +66,7 @@ namespace AppCommon.Logic
                 {
                     SecurityIdentifier sid = (SecurityIdentifier)ace.IdentityReference;
 
-                    if ((SecurityIdentifier)null == sid)
+                    if (sid == null)
                     {
                         continue;
                     }
