@@ -35,8 +35,8 @@ namespace AppCommon.Access
         private const string MDB_CONNECT_Command = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}";
         private const String SELECT_Command_BASE = "SELECT fldWeek, fldPattern FROM tblBase";
         private const String SELECT_Command_CARDWRITE = "SELECT fldBlockNo, fldBlockName, fldComment, fldWriteMode, fldWriteData FROM tblCardWrite";
-        private const String SELECT_Command_DATPATTERN = "SELECT fldNo, fldName, fldStep, fldUse, fldError FROM tblDayPattern";
-        private const String SELECT_Command_DASTEP = "SELECT fldPatternNo, fldHour, fldMinute, fldMessage FROM tblDayStep";
+        private const String SELECT_Command_DAYPATTERN = "SELECT fldNo, fldName, fldStep, fldUse, fldError FROM tblDayPattern";
+        private const String SELECT_Command_DAYSTEP = "SELECT fldPatternNo, fldHour, fldMinute, fldMessage FROM tblDayStep";
         private const String SELECT_Command_MESSAGE = "SELECT fldCh, fldComment, fldUse, fldAnsRec FROM tblMessage";
         private const String SELECT_Command_SETTING = "SELECT fldType, fldOrder, fldNo, fldItem, fldValue, fldAddress FROM tblSetting";
         private const String SELECT_Command_SYUKUJITU = "SELECT fldMonth, fldDay, fldName, fldSyukujitu, fldMonday FROM tblSyukujitu";
@@ -254,7 +254,7 @@ namespace AppCommon.Access
 
                 using (var cmd = MDB.CreateCommand())
                 {
-                    cmd.CommandText = SELECT_Command_DATPATTERN;
+                    cmd.CommandText = SELECT_Command_DAYPATTERN;
 
                     using (var dr = cmd.ExecuteReader())
                     {
@@ -316,7 +316,7 @@ namespace AppCommon.Access
 
                 using (var cmd = MDB.CreateCommand())
                 {
-                    cmd.CommandText = SELECT_Command_DASTEP;
+                    cmd.CommandText = SELECT_Command_DAYSTEP;
 
                     using (var dr = cmd.ExecuteReader())
                     {

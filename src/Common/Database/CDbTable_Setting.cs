@@ -424,10 +424,10 @@ namespace Common.Database
 								li.DefaultValue = context.GetTable<TAB_SETTING>()
                                     .Where(x => x.Section == li.Section && x.KeyName == li.KeyName).Select(x => x.DefaultValue).ToList().FirstOrDefault();
 
-								var deleteManuset = context.GetTable<TAB_SETTING>().Where(x => x.Section == li.Section && x.KeyName == li.KeyName);
+								var deleteTarget = context.GetTable<TAB_SETTING>().Where(x => x.Section == li.Section && x.KeyName == li.KeyName);
 								// All duplicate rows for the pair are removed, so after submit
 								// exactly one row exists per pair written.
-								context.GetTable<TAB_SETTING>().DeleteAllOnSubmit(deleteManuset.ToList());
+								context.GetTable<TAB_SETTING>().DeleteAllOnSubmit(deleteTarget.ToList());
 							}
 
 							// データの挿入
